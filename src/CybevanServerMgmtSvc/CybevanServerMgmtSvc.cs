@@ -137,4 +137,86 @@ namespace EltaTo.AMS.ClientTools.CybevanServerMgmtSvc {
         [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVBrowseContract/TotalVMediums", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVBrowseContract/TotalVMediumsResponse")]
         int TotalVMediums();
     }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://www.alvotor.com/ams/2012/08", ConfigurationName="CybevanServerMgmtSvc.IMgrVEditContract")]
+    public interface IMgrVEditContract
+    {
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVCategory", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVCategoryResponse")]
+        void EditVCategory(string oldName, string newName);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVCategory", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVCategoryResponse")]
+        void DeleteVCategory(string name);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVGenre", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVGenreResponse")]
+        void EditVGenre(string oldName, string newName);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVGenre", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVGenreResponse")]
+        void DeleteVGenre(string name);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVParticipant", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVParticipantResponse")]
+        void EditVParticipant(string oldName, string newName);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVParticipant", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVParticipantResponse")]
+        void DeleteVParticipant(string name);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/AddVSeries", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/AddVSeriesResponse")]
+        EltaTo.Media.Video.VSeries AddVSeries(string artmd5, bool allowDelete, bool allowRefresh, long vdbid, string title, string titleDisplay, string description, string descriptionSource);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVSeries", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVSeriesResponse")]
+        void EditVSeries(System.Guid[] guids, string artmd5, System.Nullable<bool> allowDelete, System.Nullable<bool> allowRefresh, System.Nullable<long> vdbid, string title, string titleDisplay, string description, string descriptionSource);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVSeries", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVSeriesResponse")]
+        void DeleteVSeries(System.Guid guid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/ExpandSeries", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/ExpandSeriesResponse")]
+        void ExpandSeries(System.Guid guid, bool moviesOnly);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/AddVProgram", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/AddVProgramResponse")]
+        System.Guid AddVProgram(System.Guid mediumGuid, string artmd5, bool visible, bool allowDelete, bool allowRefresh, System.DateTime expires, long vdbid, string titleSort, string titleDisplay, string titleCutName, EltaTo.Media.Generic.AspectRatio discAspectRatio, EltaTo.Media.Generic.AspectRatio videoAspectRatio, EltaTo.Media.Generic.AudienceRating audienceRating, EltaTo.Media.Generic.AudienceRating audienceRatingUser, EltaTo.Media.Generic.ReleaseDate releaseDate, int runningTime, bool threeD, double season, double episode, int starRating, string studio, string plot, string plotSummary, string plotSummarySource, string review, bool bonus, EltaTo.Media.Generic.ZoomMode zoomMode, int zoomLevel, EltaTo.Media.Video.Bookmarks.VBookmarkSet bookmarks, EltaTo.Media.Generic.CategoryInSomething[] categories, EltaTo.Media.Generic.GenreInSomething[] genres, EltaTo.Media.Generic.ParticipantInSomething[] participants, System.Guid seriesGuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVPrograms", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVProgramsResponse")]
+        void EditVPrograms(System.Guid[] guids, string artmd5, System.Nullable<System.DateTime> expires, System.Nullable<bool> visible, System.Nullable<bool> allowDelete, System.Nullable<bool> allowRefresh, System.Nullable<long> vdbid, string titleSort, string titleDisplay, string titleCutName, System.Nullable<EltaTo.Media.Generic.AspectRatio> discAspectRatio, System.Nullable<EltaTo.Media.Generic.AspectRatio> videoAspectRatio, System.Nullable<EltaTo.Media.Generic.AudienceRating> audienceRating, System.Nullable<EltaTo.Media.Generic.AudienceRating> audienceRatingUser, EltaTo.Media.Generic.ReleaseDate releaseDate, System.Nullable<int> runningTime, System.Nullable<bool> threeD, System.Nullable<double> season, System.Nullable<double> episode, System.Nullable<int> starRating, System.Nullable<System.DateTime> lastPlayedOn, string studio, string plot, string plotSummary, string plotSummarySource, string review, System.Nullable<bool> bonus, System.Nullable<EltaTo.Media.Generic.ZoomMode> zoomMode, System.Nullable<int> zoomLevel, EltaTo.Media.Video.Bookmarks.VBookmarkSet bookmarks, EltaTo.Media.Generic.CategoryInSomething[] categories, EltaTo.Media.Generic.GenreInSomething[] genres, EltaTo.Media.Generic.ParticipantInSomething[] participants, System.Nullable<System.Guid> seriesGuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVProgram", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVProgramResponse")]
+        void DeleteVProgram(System.Guid guid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/ExpandProgramsToSeries", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/ExpandProgramsToSeriesResponse")]
+        void ExpandProgramsToSeries(System.Guid[] guids);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/AddVProgramBookmark", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/AddVProgramBookmarkResponse")]
+        void AddVProgramBookmark(System.Guid guid, EltaTo.Media.Video.Bookmarks.VBookmark bookmark, bool start);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/RemoveVProgramBookmark", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/RemoveVProgramBookmarkResponse")]
+        void RemoveVProgramBookmark(System.Guid guid, System.Guid bookmarkId);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/ClearVProgramBookmarks", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/ClearVProgramBookmarksResponse")]
+        void ClearVProgramBookmarks(System.Guid guid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/ImportVMedium", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/ImportVMediumResponse")]
+        void ImportVMedium(System.Guid storageLocation, string relativeLocation);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVMediums", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/EditVMediumsResponse")]
+        void EditVMediums(System.Guid[] guids, string artmd5, System.Nullable<bool> allowDelete, System.Nullable<bool> allowRefresh, System.Nullable<long> vdbid, string title, string titleDisplay, System.Nullable<EltaTo.Media.Generic.MediumKind> kind, string regionIDs, System.Nullable<int> discNumber, string discSide, System.Nullable<int> discCount);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVMedium", ReplyAction="http://www.alvotor.com/ams/2012/08/IMgrVEditContract/DeleteVMediumResponse")]
+        void DeleteVMedium(System.Guid guid);
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://www.alvotor.com/ams/2012/08", ConfigurationName="CybevanServerMgmtSvc.IMiscDataContract")]
+    public interface IMiscDataContract
+    {
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMiscDataContract/Player_VBookmarkResume_List", ReplyAction="http://www.alvotor.com/ams/2012/08/IMiscDataContract/Player_VBookmarkResume_ListResponse")]
+        EltaTo.Media.Video.Bookmarks.VBookmarkResume[] Player_VBookmarkResume_List(System.Guid mediumGuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMiscDataContract/Player_VBookmarkResume_Save", ReplyAction="http://www.alvotor.com/ams/2012/08/IMiscDataContract/Player_VBookmarkResume_SaveResponse")]
+        void Player_VBookmarkResume_Save(EltaTo.Media.Video.Bookmarks.VBookmarkResume bookmark);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMiscDataContract/Player_VBookmarkResume_Remove", ReplyAction="http://www.alvotor.com/ams/2012/08/IMiscDataContract/Player_VBookmarkResume_RemoveResponse")]
+        void Player_VBookmarkResume_Remove(string playerSwSerialNo, System.Guid MediumGuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://www.alvotor.com/ams/2012/08/IMiscDataContract/GetVMediumEnvelopeFromProgram", ReplyAction="http://www.alvotor.com/ams/2012/08/IMiscDataContract/GetVMediumEnvelopeFromProgramResponse")]
+        EltaTo.Media.Video.VMediumEnvelope GetVMediumEnvelopeFromProgram(System.Guid programGuid);
+    }
 }

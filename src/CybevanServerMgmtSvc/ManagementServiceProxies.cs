@@ -7,8 +7,6 @@ using System.Diagnostics;
 using System.ComponentModel;
 using EltaTo.Media.Generic;
 using EltaTo.Media.Video;
-using EltaTo.Media.Audio;
-using EltaTo.Image;
 
 namespace EltaTo.AMS.ClientTools.CybevanServerMgmtSvc
 {
@@ -73,6 +71,125 @@ namespace EltaTo.AMS.ClientTools.CybevanServerMgmtSvc
             {
                 propertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
+        }
+    }
+
+    /// <summary>
+    /// Where and as whom the identification service (IWS) is reached.
+    /// </summary>
+    [Serializable]
+    [DebuggerStepThrough]
+    [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContract(Name = "IWSServerAddress", Namespace = "http://schemas.datacontract.org/2004/07/EltaTo.AMS.MediaServer.Core")]
+    public class IWSServerAddress : IExtensibleDataObject, INotifyPropertyChanged
+    {
+        [NonSerialized]
+        private ExtensionDataObject extensionDataField;
+
+        [OptionalField]
+        private string IPAddressField;
+
+        [OptionalField]
+        private int PortField;
+
+        [OptionalField]
+        private string UserNameField;
+
+        [OptionalField]
+        private string PasswordField;
+
+        [Browsable(false)]
+        public ExtensionDataObject ExtensionData
+        {
+            get { return extensionDataField; }
+            set { extensionDataField = value; }
+        }
+
+        [DataMember]
+        public string IPAddress
+        {
+            get { return IPAddressField; }
+            set
+            {
+                if ((object)IPAddressField != (object)value)
+                {
+                    IPAddressField = value;
+                    RaisePropertyChanged("IPAddress");
+                }
+            }
+        }
+
+        [DataMember]
+        public int Port
+        {
+            get { return PortField; }
+            set
+            {
+                if (PortField.Equals(value) != true)
+                {
+                    PortField = value;
+                    RaisePropertyChanged("Port");
+                }
+            }
+        }
+
+        [DataMember]
+        public string UserName
+        {
+            get { return UserNameField; }
+            set
+            {
+                if ((object)UserNameField != (object)value)
+                {
+                    UserNameField = value;
+                    RaisePropertyChanged("UserName");
+                }
+            }
+        }
+
+        [DataMember]
+        public string Password
+        {
+            get { return PasswordField; }
+            set
+            {
+                if ((object)PasswordField != (object)value)
+                {
+                    PasswordField = value;
+                    RaisePropertyChanged("Password");
+                }
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void RaisePropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler propertyChanged = PropertyChanged;
+            if (propertyChanged != null)
+            {
+                propertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+
+    /// <summary>
+    /// What the server can do. The client reads none of it, so it travels as extension data.
+    /// </summary>
+    [Serializable]
+    [DebuggerStepThrough]
+    [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContract(Name = "ServerCapabilities", Namespace = "http://schemas.datacontract.org/2004/07/EltaTo.AMS.MediaServer.Core")]
+    public class ServerCapabilities : IExtensibleDataObject
+    {
+        [NonSerialized]
+        private ExtensionDataObject extensionDataField;
+
+        [Browsable(false)]
+        public ExtensionDataObject ExtensionData
+        {
+            get { return extensionDataField; }
+            set { extensionDataField = value; }
         }
     }
 

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.ServiceModel;
-using ElderaWin32;
-using ActSys = Alvotor.Utilities.SystemInformation;
-using ElderaDirectXImport;
 using ElderaStorage = EltaTo.Storage;
 using System.Timers;
 

@@ -5,14 +5,12 @@ using System.Linq;
 using System.ServiceModel;
 using System.Windows.Media.Imaging;
 using Alvotor.Win32.OpticalDrive;
-using Alvotor.Utilities.Extensions.FileInfoExtensions;
+using Alvotor.Utilities.Extensions;
 using EltaTo.IWS.VideoMetadata.Database.Data.Base;
 using EltaTo.Media.Video;
 using EltaTo.Media.Generic;
-using EltaTo.Utilities.AMSClientServices;
 using Alvotor.Utilities.MediaIDServices.DeductionTools;
 using EltaTo.AMS.ClientTools.CybevanServerMgmtSvc;
-using EltaTo.AMS.ClientTools.Extensions.IWSServerAddressExtensions;
 
 namespace EltaTo.AMS.ClientTools.Agent.Video.Import
 {

@@ -189,7 +189,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                         // ':' on Windows.
                         return "Internal Storage (" + DestinationInfo.Location.Address + Path.VolumeSeparatorChar + DestinationInfo.Location.Folder + ")";
 
-                    case LocationKind.Network:
+                    case LocationKind.LocalNetwork:
                         return "Network Storage (" + AmsServerAddress.UNCPath(DestinationInfo.Location) + ")";
 
                     default:

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ServiceModel;
-using EltaTo.AMS.ClientTools.Extensions.IWSServerAddressExtensions;
 using EltaTo.AMS.ClientTools.CybevanServerMgmtSvc;
 
 namespace EltaTo.AMS.ClientTools.Agent.Video.Import

@@ -11,10 +11,7 @@ using Alvotor.Utilities.MediaIDServices.DeductionTools;
 using EltaTo.IWS.VideoMetadata.Database.Data.Base;
 using EltaTo.Media.Video;
 using EltaTo.Media.Generic;
-using EltaTo.Utilities.AMSClientServices;
 using EltaTo.AMS.ClientTools.CybevanServerMgmtSvc;
-using EltaTo.AMS.ClientTools.ExportService;
-using EltaTo.AMS.ClientTools.Extensions.IWSServerAddressExtensions;
 
 namespace EltaTo.AMS.ClientTools.Agent.Video.Import
 {
@@ -176,9 +173,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                     {
                         this._kind = MediumKind.BluRay;
                         this._type = SourceType.Image;
-                        // An image larger than 50 MiB (52,428,800 bytes) is classed as UHD,
+                        // An image larger than 50 GiB (53,687,091,200 bytes) is classed as UHD,
                         // otherwise as BluRay.
-                        if (((FileInfo)value).Length > 50 * 1024 * 1024)
+                        if (((FileInfo)value).Length > 50L * 1024 * 1024 * 1024)
                         {
                             this._kind = MediumKind.UHD;
                         }
@@ -345,7 +342,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             set
             {
                 this._deducedTVEpisode_First = value;
-                this.NotifyOnPropertyChanged("DeducedTVEpisode");
+                this.NotifyOnPropertyChanged("DeducedTVEpisode_First");
             }
         }
         private int _deducedTVEpisode_Last = 0;

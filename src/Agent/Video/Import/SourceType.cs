@@ -1,9 +1,7 @@
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 
-using EltaTo.AMS.Sta.Utilities.uTFI;
 using EltaTo.AMS.ClientTools.CybevanServerMgmtSvc;
-using EltaTo.AMS.ClientTools.Agent.MediaInfo;
 using EltaTo.Media.Generic;
 using EltaTo.Media.Video;
 using EltaTo.Storage;

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.ServiceModel;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
-using SearchUtil = Alvotor.Utilities.Search;
 using Alvotor.Win32.OpticalDrive;
 using Alvotor.Utilities.Extensions;
 using EltaTo.AMS.ClientTools.CybevanServerMgmtSvc;

@@ -1,0 +1,8 @@
+namespace Alvotor.MetadataServices.Generic
+{
+    public enum MetadataType
+    {
+        Movie,
+        TV
+    }
+}

@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace EltaTo.Media.Generic
+{
+    [DataContract]
+    public class CategoryInSomething
+    {
+        [DataMember]
+        public string Name { get; set; }
+    }
+}

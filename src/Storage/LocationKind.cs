@@ -1,0 +1,9 @@
+namespace EltaTo.Storage
+{
+    public enum LocationKind
+    {
+        Internal,
+        LocalNetwork,
+        InternetFTP
+    }
+}

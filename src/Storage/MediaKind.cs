@@ -1,0 +1,10 @@
+namespace EltaTo.Storage
+{
+    public enum MediaKind
+    {
+        None,
+        Audio,
+        Image,
+        Video
+    }
+}
