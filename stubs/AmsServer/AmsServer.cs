@@ -8,7 +8,7 @@ using System.ServiceModel;
 using EltaTo.AMS.ClientTools;
 using EltaTo.AMS.ClientTools.CybevanServerMgmtSvc;
 
-namespace AmsServer
+namespace Stubs.AmsServer
 {
     /// <summary>
     /// What the server is started with; nothing here is fixed in code.

@@ -8,7 +8,7 @@ using EltaTo.AMS.ClientTools.CybevanServerMgmtSvc;
 using EltaTo.Media.Generic;
 using EltaTo.Media.Video;
 
-namespace AmsServer
+namespace Stubs.AmsServer
 {
     public partial class AmsService : IMgrVBrowseContract
     {

@@ -12,7 +12,7 @@ using EltaTo.Media.Video.Bookmarks;
 using EltaTo.Storage;
 using ICSharpCode.SharpZipLib.Zip;
 
-namespace AmsServer
+namespace Stubs.AmsServer
 {
     public partial class AmsService : IMgrVEditContract
     {

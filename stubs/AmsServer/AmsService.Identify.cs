@@ -5,7 +5,7 @@ using System;
 using System.ServiceModel;
 using EltaTo.AMS.ClientTools.CybevanServerMgmtSvc;
 
-namespace AmsServer
+namespace Stubs.AmsServer
 {
     public partial class AmsService : IIdentifyContract, IMgrSignInContract, IManagementContract
     {

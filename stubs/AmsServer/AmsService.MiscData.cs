@@ -5,7 +5,7 @@ using EltaTo.AMS.ClientTools.CybevanServerMgmtSvc;
 using EltaTo.Media.Video;
 using EltaTo.Media.Video.Bookmarks;
 
-namespace AmsServer
+namespace Stubs.AmsServer
 {
     public partial class AmsService : IMiscDataContract
     {

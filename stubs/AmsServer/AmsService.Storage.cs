@@ -5,7 +5,7 @@ using System.Linq;
 using EltaTo.AMS.ClientTools.CybevanServerMgmtSvc;
 using EltaTo.Storage;
 
-namespace AmsServer
+namespace Stubs.AmsServer
 {
     public partial class AmsService : IMgrStorageContract
     {

@@ -10,7 +10,7 @@ using EltaTo.Media.Video;
 using EltaTo.Media.Video.Bookmarks;
 using EltaTo.Storage;
 
-namespace AmsServer
+namespace Stubs.AmsServer
 {
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public partial class AmsService

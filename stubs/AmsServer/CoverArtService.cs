@@ -8,7 +8,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 
-namespace AmsServer
+namespace Stubs.AmsServer
 {
     public class CoverArtService : IDisposable
     {

@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using System.Threading;
 
-namespace AmsServer
+namespace Stubs.AmsServer
 {
     public static class Program
     {
