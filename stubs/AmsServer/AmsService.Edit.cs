@@ -164,6 +164,9 @@ namespace Stubs.AmsServer
             return p.Guid;
         }
 
+        /// <summary>
+        /// Applies each value that is not null to each listed program.
+        /// </summary>
         public void EditVPrograms(Guid[] guids, string artmd5, DateTime? expires, bool? visible, bool? allowDelete, bool? allowRefresh, long? vdbid, string titleSort, string titleDisplay, string titleCutName, AspectRatio? discAspectRatio, AspectRatio? videoAspectRatio, AudienceRating? audienceRating, AudienceRating? audienceRatingUser, ReleaseDate releaseDate, int? runningTime, bool? threeD, double? season, double? episode, int? starRating, DateTime? lastPlayedOn, string studio, string plot, string plotSummary, string plotSummarySource, string review, bool? bonus, ZoomMode? zoomMode, int? zoomLevel, VBookmarkSet bookmarks, CategoryInSomething[] categories, GenreInSomething[] genres, ParticipantInSomething[] participants, Guid? seriesGuid)
         {
             lock (_lock)

@@ -1006,7 +1006,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
                                     ProgramParameters programParameters = (ProgramParameters)e.Argument;
                                     // Each unset value gets a fixed default: e.g. titles become
                                     // "Unknown", release date ReleaseDate(2000, 0, 0), running
-                                    // time 1, ThreeD true, zoom level 100, Expires
+                                    // time 1, ThreeD false, zoom level 100, Expires
                                     // DateTime.MinValue, missing guids Guid.Empty, missing lists
                                     // empty arrays. Bookmarks are passed as they are, which is
                                     // null when coming from StartAdd.
@@ -1027,7 +1027,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
                                         programParameters.AudienceRatingUser == null ? 0 : (AudienceRating)programParameters.AudienceRatingUser,
                                         programParameters.ReleaseDate == null ? new ReleaseDate(2000, 0, 0) : (ReleaseDate)programParameters.ReleaseDate,
                                         programParameters.RunningTime == null ? 1 : (int)programParameters.RunningTime,
-                                        programParameters.ThreeD == null ? true : (bool)programParameters.ThreeD,
+                                        programParameters.ThreeD == null ? false : (bool)programParameters.ThreeD,
                                         programParameters.Season == null ? 0 : (double)programParameters.Season,
                                         programParameters.Episode == null ? 0 : (double)programParameters.Episode,
                                         programParameters.StarRating == null ? 0 : (int)programParameters.StarRating,
