@@ -506,14 +506,13 @@ namespace EltaTo.AMS.ClientTools.Agent.Storage
         /// </summary>
         private void _worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // A missing or mistyped argument ends the job with no Result, which completion reports
-            // as the generic error.
+            // A missing or mistyped argument ends the job with no Result and no error.
             RequestParameters args = e.Argument as RequestParameters;
             if (args == null)
                 return;
 
-            // Result stays null unless the server answers with an object. A null answer becomes
-            // the generic error at completion.
+            // Result stays null unless the server answers with an object. A null answer to a
+            // request that expects one becomes the generic error below.
             e.Result = null;
             try
             {
@@ -545,6 +544,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Storage
                         _proxy.CleanAllStorage();
                         break;
                 }
+                if (e.Result == null && args.Operation != Operation.CleanStorage)
+                    throw new System.Exception("Unable to process request");
             }
 
             catch (Exception exc)
@@ -593,10 +594,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Storage
                 {
                 }
 
-            // With no Result, the original e.Error is replaced by a generic exception. Subscribers
-            // then see the same "Unable to process request" for a cancel, a failure or an empty
-            // answer.
-            Exception error = e.Error;    if (result == null) error = new System.Exception("Unable to process request");
+            // A failure keeps its own error, a cancel comes without one, and an empty answer
+            // carries the job's "Unable to process request".
+            Exception error = e.Error;
             // OnComplete is raised before the data event, so its handlers run before the report or
             // location is delivered.
             NotifyOnComplete(e.Cancelled, error);
