@@ -14,7 +14,7 @@ namespace EltaTo.AMS.ClientTools.Tests
     {
         private static readonly Guid None = Guid.Empty;
 
-        private static VideoListing<T> List<T>(TestServer server, int pageSize, bool all, int start, int count, string category = null, string genre = null, Participation[] participants = null, string[] searchTerms = null, Guid mediumGuid = default(Guid), Guid programGuid = default(Guid), Guid seriesGuid = default(Guid), AudienceRating filter = AudienceRating.None, bool? visible = null, string sortBy = "", bool ascending = true) where T : MediaItem
+        internal static VideoListing<T> List<T>(TestServer server, int pageSize, bool all, int start, int count, string category = null, string genre = null, Participation[] participants = null, string[] searchTerms = null, Guid mediumGuid = default(Guid), Guid programGuid = default(Guid), Guid seriesGuid = default(Guid), AudienceRating filter = AudienceRating.None, bool? visible = null, string sortBy = "", bool ascending = true) where T : MediaItem
         {
             return VideoListing<T>.Of(new ListVideoAgent<T>(server.Address, pageSize, all), a => a.Start(start, count, category, genre, participants, searchTerms, mediumGuid, programGuid, seriesGuid, filter, visible, sortBy, ascending, ListVideoAgent<T>.PostFetchSelection.RetainSelection));
         }
@@ -146,7 +146,7 @@ namespace EltaTo.AMS.ClientTools.Tests
             }
         }
 
-        private static T Fetch<T>(TestServer server, Guid guid, bool fromProgram = false) where T : MediaItem
+        internal static T Fetch<T>(TestServer server, Guid guid, bool fromProgram = false) where T : MediaItem
         {
             FetchVideoAgent<T> agent = new FetchVideoAgent<T>(server.Address);
             T result = null;

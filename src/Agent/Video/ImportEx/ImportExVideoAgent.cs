@@ -86,6 +86,13 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 
 		private BackgroundWorker _worker = null;
 
+		private RequestResult _result = null;
+		/// <summary>
+		/// The result of the last run, whose Failures name the titles that failed; null after a
+		/// cancelled or failed run.
+		/// </summary>
+		public RequestResult Result { get { return _result; } private set { _result = value; } }
+
 		protected JobProgressDelegate _onJobProgress;
 		protected ProgressDelegate _onProgress;
 		protected CompleteDelegate _onComplete;
@@ -521,8 +528,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 			TimeSpan processTime = TimeSpan.Zero;
 
 			// RunWorkerCompletedEventArgs.Result throws when the run was cancelled or failed, so
-			// processTime stays zero in those cases.
-			try { processTime = (e.Result as RequestResult).Delta; }
+			// processTime stays zero and Result null in those cases.
+			Result = null;
+			try { Result = e.Result as RequestResult; processTime = Result.Delta; }
 			catch { }
 
 			// If the process completed with error or was cancelled
