@@ -40,7 +40,9 @@ namespace EltaTo.AMS.ClientTools.Tests
             ImportVideoAgent agent = new ImportVideoAgent(server.Address);
             ImportRun run = new ImportRun();
             ManualResetEventSlim done = new ManualResetEventSlim();
-            agent.OnProgress += (sender, progress) => run.Progress.Add(progress);
+            // A cancel lands while the file is copied, between calls to the server, at the latest
+            // with the first progress report.
+            agent.OnProgress += (sender, progress) => { run.Progress.Add(progress); if (cancel) agent.Cancel(); };
             agent.OnComplete += (sender, time, cancelled, error) => { run.Cancelled = cancelled; run.Error = error; done.Set(); };
             Assert.Null(Ui.Start(() =>
             {
@@ -134,7 +136,7 @@ namespace EltaTo.AMS.ClientTools.Tests
         {
             using (TestServer server = new TestServer())
             {
-                ImportInformation info = FileTitle(server, null, "Heat.1995.mkv", 300000);
+                ImportInformation info = FileTitle(server, null, "Heat.1995.mkv", 64L << 20);
                 ImportRun run = Import(server, info, true);
                 Assert.True(run.Cancelled);
                 Assert.Null(run.Error);
