@@ -27,7 +27,7 @@ namespace Stubs.AmsServer
                 return false;
             if (participants != null && !participants.All(w => p.Participants.Any(i => Same(i.Part.Display, w.Name) && (w.Kind == ParticipantKind.Null || w.Kind == i.Kind))))
                 return false;
-            if (searchTerms != null && !searchTerms.Where(t => !string.IsNullOrWhiteSpace(t)).All(t => p.TitleDisplay.IndexOf(t.Trim(), StringComparison.OrdinalIgnoreCase) >= 0))
+            if (searchTerms != null && !searchTerms.Where(t => !string.IsNullOrWhiteSpace(t)).All(t => (p.TitleDisplay ?? "").IndexOf(t.Trim(), StringComparison.OrdinalIgnoreCase) >= 0))
                 return false;
             if (seriesGuid != Guid.Empty && p.Series != seriesGuid)
                 return false;

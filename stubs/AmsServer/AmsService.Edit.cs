@@ -66,7 +66,7 @@ namespace Stubs.AmsServer
 
         public VSeries AddVSeries(string artmd5, bool allowDelete, bool allowRefresh, long vdbid, string title, string titleDisplay, string description, string descriptionSource)
         {
-            VSeries series = new VSeries(title, titleDisplay)
+            VSeries series = new VSeries(title ?? "", titleDisplay ?? "")
             {
                 Guid = Guid.NewGuid(), ArtMD5 = artmd5 ?? "", AllowDelete = allowDelete, AllowRefresh = allowRefresh, VDBID = vdbid,
                 Description = description ?? "", DescriptionSource = descriptionSource ?? ""

@@ -12,9 +12,14 @@ namespace Stubs.AmsServer
         public static int Main(string[] args)
         {
             ServerSettings settings = new ServerSettings();
-            for (int i = 0; i < args.Length; i++)
+            for (int i = 0; i < args.Length; i += 2)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
+                if (value == null)
+                {
+                    Console.Error.WriteLine(Usage);
+                    return 2;
+                }
                 switch (args[i])
                 {
                     case "--host": settings.Host = value; break;
@@ -29,12 +34,6 @@ namespace Stubs.AmsServer
                     default:
                         Console.Error.WriteLine("Unknown argument " + args[i] + "\n" + Usage);
                         return 2;
-                }
-                i++;
-                if (value == null)
-                {
-                    Console.Error.WriteLine(Usage);
-                    return 2;
                 }
             }
 

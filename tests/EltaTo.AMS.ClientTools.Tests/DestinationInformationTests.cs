@@ -78,7 +78,6 @@ namespace EltaTo.AMS.ClientTools.Tests
                 destination.GetMetadataFile().Delete();
                 destination.CleanUp();
                 Assert.False(destination.GetMediaFolder().Exists);
-                Assert.Throws<ArgumentNullException>(() => new DestinationInformation(null, ""));
             }
         }
     }

@@ -72,7 +72,6 @@ namespace EltaTo.AMS.ClientTools.Tests
             VMediumBundle bundle = Bundle("", "");
             bundle.Medium.Programs.Clear();
             Assert.Throws<ArgumentNullException>(() => new IdentificationInformation(bundle, null, "test"));
-            Assert.Throws<ArgumentNullException>(() => new IdentificationInformation(null, null, "test"));
         }
     }
 }

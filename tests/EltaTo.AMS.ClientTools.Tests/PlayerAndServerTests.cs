@@ -101,7 +101,6 @@ namespace EltaTo.AMS.ClientTools.Tests
                 Assert.False(Directory.Exists(Path.Combine(server.Storage.FullName, "Left")));
                 Assert.True(Directory.Exists(kept.FullName));
                 Assert.True(Directory.Exists(server.Storage.FullName));
-
                 Directory.Delete(Path.GetDirectoryName(server.Settings.StorageFolders[1]), true);
             }
         }
