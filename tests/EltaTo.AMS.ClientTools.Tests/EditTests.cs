@@ -70,7 +70,8 @@ namespace EltaTo.AMS.ClientTools.Tests
                 Assert.False(storedSeries.AllowRefresh);
 
                 // Values not given take the defaults of an add: no 3D, zoom 100, running time 1.
-                Outcome addedProgram = Outcome.Of<VProgram>(server, a => a.StartAdd(medium, null, null, false, null, null, null, null, null, "Alien", "Alien", null,
+                byte[] poster = Outcome.Jpeg(10, 15);
+                Outcome addedProgram = Outcome.Of<VProgram>(server, a => a.StartAdd(medium, null, new MemoryStream(poster), false, null, null, null, null, null, "Alien", "Alien", null,
                     null, null, AudienceRating.R, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null,
                     new List<CategoryInSomething> { new CategoryInSomething { Name = "Film" } }, null, null, series.Guid));
                 Guid program = (Guid)addedProgram.Result;
@@ -85,6 +86,7 @@ namespace EltaTo.AMS.ClientTools.Tests
                 Assert.Equal(AudienceRating.R, stored.AudienceRating);
                 Assert.Equal(series.Guid, stored.Series);
                 Assert.Equal("Film", stored.Categories.Single().Name);
+                Assert.Equal(poster, server.Service.FindArt(stored.ArtMD5));
                 Assert.Contains(program, server.Service.GetVMedium(medium).Programs);
 
                 // An edit changes what it is given and leaves the rest.
