@@ -112,12 +112,16 @@ namespace EltaTo.AMS.ClientTools.Tests
                 VideoListing<VProgram> unsortable = List<VProgram>(server, 2, false, 0, 0, sortBy: "NoSuchMember");
                 Assert.NotNull(unsortable.Error);
                 Assert.Null(unsortable.Items);
+
+                // The same agent runs again after a run.
+                ListVideoAgent<VSeries> agent = new ListVideoAgent<VSeries>(server.Address, 2, false);
+                for (int run = 0; run < 2; run++)
+                    Assert.Equal(3, VideoListing<VSeries>.Of(agent, a => a.Start(0, 0, null, null, null, null, None, None, None, AudienceRating.None, null, "", true, ListVideoAgent<VSeries>.PostFetchSelection.RetainSelection)).Items.Count);
             }
         }
 
-        private static int Total(TestServer server, FetchVideoTotalAgent.Mode mode, Guid guid = default(Guid))
+        private static int Total(FetchVideoTotalAgent agent, FetchVideoTotalAgent.Mode mode, Guid guid = default(Guid))
         {
-            FetchVideoTotalAgent agent = new FetchVideoTotalAgent(server.Address);
             int result = -2;
             Exception failure = null;
             ManualResetEventSlim done = new ManualResetEventSlim();
@@ -134,15 +138,17 @@ namespace EltaTo.AMS.ClientTools.Tests
             using (TestServer server = new TestServer())
             {
                 Library library = new Library(server);
-                Assert.Equal(2, Total(server, FetchVideoTotalAgent.Mode.Categories));
-                Assert.Equal(4, Total(server, FetchVideoTotalAgent.Mode.Genres));
-                Assert.Equal(7, Total(server, FetchVideoTotalAgent.Mode.Participants));
-                Assert.Equal(6, Total(server, FetchVideoTotalAgent.Mode.Actors));
-                Assert.Equal(1, Total(server, FetchVideoTotalAgent.Mode.Directors));
-                Assert.Equal(3, Total(server, FetchVideoTotalAgent.Mode.Series));
-                Assert.Equal(5, Total(server, FetchVideoTotalAgent.Mode.Programs));
-                Assert.Equal(3, Total(server, FetchVideoTotalAgent.Mode.ProgramsInSeries, library.Friends.Series[0].Guid));
-                Assert.Equal(3, Total(server, FetchVideoTotalAgent.Mode.Mediums));
+                // One agent carries every request in turn.
+                FetchVideoTotalAgent agent = new FetchVideoTotalAgent(server.Address);
+                Assert.Equal(2, Total(agent, FetchVideoTotalAgent.Mode.Categories));
+                Assert.Equal(4, Total(agent, FetchVideoTotalAgent.Mode.Genres));
+                Assert.Equal(7, Total(agent, FetchVideoTotalAgent.Mode.Participants));
+                Assert.Equal(6, Total(agent, FetchVideoTotalAgent.Mode.Actors));
+                Assert.Equal(1, Total(agent, FetchVideoTotalAgent.Mode.Directors));
+                Assert.Equal(3, Total(agent, FetchVideoTotalAgent.Mode.Series));
+                Assert.Equal(5, Total(agent, FetchVideoTotalAgent.Mode.Programs));
+                Assert.Equal(3, Total(agent, FetchVideoTotalAgent.Mode.ProgramsInSeries, library.Friends.Series[0].Guid));
+                Assert.Equal(3, Total(agent, FetchVideoTotalAgent.Mode.Mediums));
             }
         }
 

@@ -209,6 +209,13 @@ namespace EltaTo.AMS.ClientTools.Tests
                 Assert.Equal(ZoomMode.Stretch, stored.ZoomMode);
                 Assert.Equal(130, stored.ZoomLevel);
                 Assert.Equal("The Matrix", stored.TitleDisplay);
+
+                // The same agent sets the zoom again.
+                done.Reset();
+                Ui.Start(() => agent.Start(program, ZoomMode.Zoom, 110));
+                Ui.Wait(done);
+                Assert.Null(failure);
+                Assert.Equal(110, server.Service.GetVProgram(program).ZoomLevel);
             }
         }
 

@@ -105,9 +105,8 @@ namespace EltaTo.AMS.ClientTools.Tests
             }
         }
 
-        private static List<VBookmarkResume> Resume(TestServer server, Action<PlayerVBookmarkResumeAgent> start, out Exception failure)
+        private static List<VBookmarkResume> Resume(PlayerVBookmarkResumeAgent agent, Action<PlayerVBookmarkResumeAgent> start, out Exception failure)
         {
-            PlayerVBookmarkResumeAgent agent = new PlayerVBookmarkResumeAgent(server.Address);
             List<VBookmarkResume> result = null;
             Exception thrown = null;
             ManualResetEventSlim done = new ManualResetEventSlim();
@@ -127,21 +126,23 @@ namespace EltaTo.AMS.ClientTools.Tests
                 Guid medium = library.Friends.Medium.Guid;
                 Guid program = library.Friends.Programs[1].Guid;
                 Exception failure;
-                Resume(server, a => a.Save(new VBookmarkResume { PlayerSwSerialNo = "A", MediumGuid = medium, ProgramGuid = program, Position = TimeSpan.FromMinutes(3) }), out failure);
+                // One agent carries every request in turn.
+                PlayerVBookmarkResumeAgent resume = new PlayerVBookmarkResumeAgent(server.Address);
+                Resume(resume, a => a.Save(new VBookmarkResume { PlayerSwSerialNo = "A", MediumGuid = medium, ProgramGuid = program, Position = TimeSpan.FromMinutes(3) }), out failure);
                 Assert.Null(failure);
-                Resume(server, a => a.Save(new VBookmarkResume { PlayerSwSerialNo = "B", MediumGuid = medium, ProgramGuid = program, Position = TimeSpan.FromMinutes(7) }), out failure);
-                Resume(server, a => a.Save(new VBookmarkResume { PlayerSwSerialNo = "A", MediumGuid = medium, ProgramGuid = program, Position = TimeSpan.FromMinutes(9) }), out failure);
-                Resume(server, a => a.Save(new VBookmarkResume { PlayerSwSerialNo = "A", MediumGuid = library.Matrix.Medium.Guid, Position = TimeSpan.FromMinutes(1) }), out failure);
+                Resume(resume, a => a.Save(new VBookmarkResume { PlayerSwSerialNo = "B", MediumGuid = medium, ProgramGuid = program, Position = TimeSpan.FromMinutes(7) }), out failure);
+                Resume(resume, a => a.Save(new VBookmarkResume { PlayerSwSerialNo = "A", MediumGuid = medium, ProgramGuid = program, Position = TimeSpan.FromMinutes(9) }), out failure);
+                Resume(resume, a => a.Save(new VBookmarkResume { PlayerSwSerialNo = "A", MediumGuid = library.Matrix.Medium.Guid, Position = TimeSpan.FromMinutes(1) }), out failure);
 
-                List<VBookmarkResume> listed = Resume(server, a => a.FetchList(medium), out failure);
+                List<VBookmarkResume> listed = Resume(resume, a => a.FetchList(medium), out failure);
                 Assert.Null(failure);
                 Assert.Equal(new[] { "B:7", "A:9" }, listed.Select(b => b.PlayerSwSerialNo + ":" + b.Position.TotalMinutes).ToArray());
 
-                Resume(server, a => a.Remove("A", medium), out failure);
+                Resume(resume, a => a.Remove("A", medium), out failure);
                 Assert.Null(failure);
-                Assert.Equal("B", Resume(server, a => a.FetchList(medium), out failure).Single().PlayerSwSerialNo);
+                Assert.Equal("B", Resume(resume, a => a.FetchList(medium), out failure).Single().PlayerSwSerialNo);
 
-                // An empty medium starts nothing, so the agent stays ready for its one request.
+                // An empty medium starts nothing.
                 PlayerVBookmarkResumeAgent agent = new PlayerVBookmarkResumeAgent(server.Address);
                 int completions = 0;
                 agent.OnComplete += (sender, bookmarks, cancelled, error) => Interlocked.Increment(ref completions);
@@ -159,11 +160,12 @@ namespace EltaTo.AMS.ClientTools.Tests
                 Library library = new Library(server);
                 VMediumEnvelope envelope = null;
                 Exception failure = null;
+                PlayerVMediumEnvelopeAgent agent = new PlayerVMediumEnvelopeAgent(server.Address);
+                ManualResetEventSlim done = new ManualResetEventSlim();
+                agent.OnComplete += (sender, item, cancelled, error) => { envelope = item; failure = error; done.Set(); };
                 foreach (Guid program in new[] { library.Friends.Programs[2].Guid, Guid.NewGuid() })
                 {
-                    PlayerVMediumEnvelopeAgent agent = new PlayerVMediumEnvelopeAgent(server.Address);
-                    ManualResetEventSlim done = new ManualResetEventSlim();
-                    agent.OnComplete += (sender, item, cancelled, error) => { envelope = item; failure = error; done.Set(); };
+                    done.Reset();
                     Ui.Start(() => agent.Start(program));
                     Ui.Wait(done);
                     Assert.Null(failure);
@@ -178,9 +180,8 @@ namespace EltaTo.AMS.ClientTools.Tests
             }
         }
 
-        private static Exception Iws(TestServer server, Action<IwsCredentialAgent> start, out string[] credentials)
+        private static Exception Iws(IwsCredentialAgent agent, Action<IwsCredentialAgent> start, out string[] credentials)
         {
-            IwsCredentialAgent agent = new IwsCredentialAgent(server.Address);
             string[] answer = null;
             Exception failure = null;
             ManualResetEventSlim done = new ManualResetEventSlim();
@@ -198,19 +199,21 @@ namespace EltaTo.AMS.ClientTools.Tests
             {
                 Library library = new Library(server);
                 string[] credentials;
-                Assert.Null(Iws(server, a => a.GetIwsCredentials(), out credentials));
+                // One agent carries every request in turn.
+                IwsCredentialAgent iws = new IwsCredentialAgent(server.Address);
+                Assert.Null(Iws(iws, a => a.GetIwsCredentials(), out credentials));
                 Assert.Equal(new[] { "127.0.0.1", "8090", "iws", "key" }, credentials);
 
                 Guid medium = library.Matrix.Medium.Guid;
                 Guid program = library.Friends.Programs[0].Guid;
-                Assert.Null(Iws(server, a => a.RefreshMedium(medium), out credentials));
+                Assert.Null(Iws(iws, a => a.RefreshMedium(medium), out credentials));
                 Assert.Equal(new string[] { null, "0", null, null }, credentials);
-                Assert.Null(Iws(server, a => a.RefreshMediums(new List<Guid> { medium, library.Bambi.Medium.Guid }), out credentials));
-                Assert.Null(Iws(server, a => a.RefreshMediumViaProgram(program), out credentials));
-                Assert.Null(Iws(server, a => a.RefreshMediumsViaProgram(new List<Guid> { program }), out credentials));
+                Assert.Null(Iws(iws, a => a.RefreshMediums(new List<Guid> { medium, library.Bambi.Medium.Guid }), out credentials));
+                Assert.Null(Iws(iws, a => a.RefreshMediumViaProgram(program), out credentials));
+                Assert.Null(Iws(iws, a => a.RefreshMediumsViaProgram(new List<Guid> { program }), out credentials));
 
-                Assert.NotNull(Iws(server, a => a.RefreshMedium(program), out credentials));
-                Assert.NotNull(Iws(server, a => a.RefreshMediumsViaProgram(new List<Guid> { program, medium }), out credentials));
+                Assert.NotNull(Iws(iws, a => a.RefreshMedium(program), out credentials));
+                Assert.NotNull(Iws(iws, a => a.RefreshMediumsViaProgram(new List<Guid> { program, medium }), out credentials));
             }
         }
     }

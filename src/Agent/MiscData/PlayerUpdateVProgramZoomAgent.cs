@@ -169,6 +169,10 @@ namespace EltaTo.AMS.ClientTools.Agent.MiscData
 				throw new Exception("Already working!");
 			}
 
+			// Each run closes its proxy, so every request gets a new one.
+			_proxy = new MgrVEditContractClient(AMSServerAddress.Binding(),
+												ServerAddress.SvcEP_VEditor());
+
 			_worker.RunWorkerAsync(new StartParameters(programGuid,
 													   zoomMode,
 													   zoomLevel));

@@ -205,6 +205,10 @@ namespace EltaTo.AMS.ClientTools.Agent.MiscData
 				throw new Exception("Already working!");
 			}
 
+			// Each run closes its proxy, so every request gets a new one.
+			_proxy = new MiscDataContractClient(AMSServerAddress.Binding(),
+												ServerAddress.SvcEP_MiscData());
+
 			_worker.RunWorkerAsync(new RequestParameters(mediumGuid));
 		}
 
@@ -219,6 +223,9 @@ namespace EltaTo.AMS.ClientTools.Agent.MiscData
 				throw new Exception("Already working!");
 			}
 
+			_proxy = new MiscDataContractClient(AMSServerAddress.Binding(),
+												ServerAddress.SvcEP_MiscData());
+
 			_worker.RunWorkerAsync(new RequestParameters(bookmark));
 		}
 
@@ -229,6 +236,9 @@ namespace EltaTo.AMS.ClientTools.Agent.MiscData
 			{
 				throw new Exception("Already working!");
 			}
+
+			_proxy = new MiscDataContractClient(AMSServerAddress.Binding(),
+												ServerAddress.SvcEP_MiscData());
 
 			_worker.RunWorkerAsync(new RequestParameters(playerSwSerialNo,
 														 mediumGuid));

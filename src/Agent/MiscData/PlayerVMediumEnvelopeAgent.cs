@@ -117,6 +117,10 @@ namespace EltaTo.AMS.ClientTools.Agent.MiscData
 				throw new Exception("Already working!");
 			}
 
+			// Each run closes its proxy, so every request gets a new one.
+			_proxy = new MiscDataContractClient(AMSServerAddress.Binding(),
+												ServerAddress.SvcEP_MiscData());
+
 			_worker.RunWorkerAsync(programGuid);
 		}
 

@@ -38,8 +38,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Storage
         }
 
         /// <summary>
-        /// Created once in the constructor and closed or aborted at the end of every job, so an
-        /// instance carries a single request.
+        /// Created in the constructor and again by every start, and closed or aborted at the end
+        /// of every job.
         /// </summary>
         protected CybevanServerMgmtSvc.MgrStorageContractClient _proxy;
 
@@ -464,6 +464,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Storage
         {
             // One request at a time per instance; any start while busy throws.
             if (_worker.IsBusy) throw new System.Exception("Already working!");
+            // Each run closes its proxy, so every request gets a new one.
+            _proxy = new CybevanServerMgmtSvc.MgrStorageContractClient(AMSServerAddress.Binding(), ServerAddress.SvcEP_Storage());
             _worker.RunWorkerAsync(new RequestParameters(Operation.GetReport));
         }
 
@@ -476,6 +478,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Storage
         public void SelectLocation (ElderaStorage.MediaKind mediaType, ulong mediaSizeInBytes)
         {
             if (_worker.IsBusy) throw new System.Exception("Already working!");
+            _proxy = new CybevanServerMgmtSvc.MgrStorageContractClient(AMSServerAddress.Binding(), ServerAddress.SvcEP_Storage());
             _worker.RunWorkerAsync(new RequestParameters(Operation.SelectLocation, mediaType, mediaSizeInBytes));
         }
 
@@ -488,6 +491,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Storage
         public void SelectLocations(ElderaStorage.MediaKind mediaType, ulong mediaSizeInBytes)
         {
             if (_worker.IsBusy) throw new System.Exception("Already working!");
+            _proxy = new CybevanServerMgmtSvc.MgrStorageContractClient(AMSServerAddress.Binding(), ServerAddress.SvcEP_Storage());
             _worker.RunWorkerAsync(new RequestParameters(Operation.SelectLocations, mediaType, mediaSizeInBytes));
         }
 
@@ -498,6 +502,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Storage
         public void CleanAllStorage()
         {
             if (_worker.IsBusy) throw new System.Exception("Already working!");
+            _proxy = new CybevanServerMgmtSvc.MgrStorageContractClient(AMSServerAddress.Binding(), ServerAddress.SvcEP_Storage());
             _worker.RunWorkerAsync(new RequestParameters(Operation.CleanStorage));
         }
 

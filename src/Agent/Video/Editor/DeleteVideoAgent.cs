@@ -79,6 +79,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
                 throw new Exception("Already working!");
             }
 
+            RenewProxy();
             _worker.RunWorkerAsync(guid);
         }
 

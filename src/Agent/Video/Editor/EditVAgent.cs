@@ -27,8 +27,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
         #endregion
 
         /// <summary>
-        /// The address is required. The proxy is created once from the shared binding and the
-        /// editor endpoint of that address.
+        /// The address is required. The proxy is created from the shared binding and the editor
+        /// endpoint of that address, and again for every run.
         /// </summary>
         protected EditVAgent(AMSServerAddress serverAddress)
         {
@@ -37,6 +37,13 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
                 throw new System.ArgumentNullException("serverAddress");
             }
             ServerAddress = serverAddress;
+            _proxy = new EltaTo.AMS.ClientTools.CybevanServerMgmtSvc.MgrVEditContractClient(AMSServerAddress.Binding(),ServerAddress.SvcEP_VEditor());
+        }
+        /// <summary>
+        /// Each run closes its proxy, so every Start gets a new one before the run.
+        /// </summary>
+        protected void RenewProxy()
+        {
             _proxy = new EltaTo.AMS.ClientTools.CybevanServerMgmtSvc.MgrVEditContractClient(AMSServerAddress.Binding(),ServerAddress.SvcEP_VEditor());
         }
         /// <summary>

@@ -770,6 +770,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
             {
                 throw new Exception("Already working!");
             }
+            RenewProxy();
             _worker.RunWorkerAsync(new SeriesParameters(Operation.Add, null, artmd5, artStream, ownsArtStream, allowDelete, allowRefresh, vdbid, title, titleDisplay, description, descriptionSource));
         }
 
@@ -779,6 +780,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
             {
                 throw new Exception("Already working!");
             }
+            RenewProxy();
             _worker.RunWorkerAsync(new SeriesParameters(Operation.Edit, guids, artmd5, artStream, ownsArtStream, allowDelete, allowRefresh, vdbid, title, titleDisplay, description, descriptionSource));
         }
 
@@ -792,6 +794,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
 
             List<Guid> guids = new List<Guid>();
             guids.Add(guid);
+            RenewProxy();
             _worker.RunWorkerAsync(new SeriesParameters(Operation.Expand, guids, null, null, false, null, null, null, null, null, null, null) { ExpandMoviesOnly = moviesOnly });
         }
 
@@ -802,6 +805,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
                 throw new Exception("Already working!");
             }
             // Adding a program never sets LastPlayedOn or Bookmarks; they are always null here.
+            RenewProxy();
             _worker.RunWorkerAsync(new ProgramParameters(Operation.Add, null, artmd5, artStream, ownsArtStream, expires, visible, allowDelete, allowRefresh, vdbid, titleSort, titleDisplay, titleCutName, discAspectRatio, videoAspectRatio, audienceRating, audienceRatingUser, releaseDate, runningTime, threeD, season, episode, starRating, null, studio, plot, plotSummary, plotSummarySource, review, bonus, zoomMode, zoomLevel, null, categories, genres, participants, seriesGuid, mediumGuid));
         }
 
@@ -813,6 +817,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
             }
             // Editing never moves a program to another medium; MediumGuid is always null for
             // edits.
+            RenewProxy();
             _worker.RunWorkerAsync(new ProgramParameters(Operation.Edit, guids, artmd5, artStream, ownsArtStream, expires, visible, allowDelete, allowRefresh, vdbid, titleSort, titleDisplay, titleCutName, discAspectRatio, videoAspectRatio, audienceRating, audienceRatingUser, releaseDate, runningTime, threeD, season, episode, starRating, lastPlayedOn, studio, plot, plotSummary, plotSummarySource, review, bonus, zoomMode, zoomLevel, bookmarks, categories, genres, participants, seriesGuid, null));
         }
 
@@ -822,6 +827,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
             {
                 throw new Exception("Already working!");
             }
+            RenewProxy();
             _worker.RunWorkerAsync(new ProgramParameters(Operation.Expand, guids, null, null, false,
                 null, null, null, null, null, null, null, null, null, null, null,
                 null, null, null, null, null, null, null, null, null, null, null,
@@ -834,6 +840,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
             {
                 throw new Exception("Already working!");
             }
+            RenewProxy();
             _worker.RunWorkerAsync(new AddBookmarkParameters(programGuid, bookmark, start));
         }
 
@@ -843,6 +850,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
             {
                 throw new Exception("Already working!");
             }
+            RenewProxy();
             _worker.RunWorkerAsync(new RemoveBookmarkParameters(programGuid, bookmarkId));
         }
 
@@ -852,6 +860,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
             {
                 throw new Exception("Already working!");
             }
+            RenewProxy();
             _worker.RunWorkerAsync(new ClearBookmarksParameters(programGuid));
         }
 
@@ -861,6 +870,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
             {
                 throw new Exception("Already working!");
             }
+            RenewProxy();
             _worker.RunWorkerAsync(new MediumParameters(Operation.Edit, guids, artmd5, artStream, ownsArtStream, allowDelete, allowRefresh, vdbid, title, titleDisplay, kind, regionIDs, discNumber, discSide, discCount));
         }
 
@@ -872,6 +882,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
             }
             List<Guid> guids = new List<Guid>();
             guids.Add(guid);
+            RenewProxy();
             // Matching is on the exact type, so a subclass of these types matches none of them; in
             // that case no work starts and OnComplete is never raised.
             if (typeof(T) == typeof(VSeries))

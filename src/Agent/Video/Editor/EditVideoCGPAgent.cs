@@ -87,6 +87,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor {
 		protected void Start(Operation operation, Target target, string oldName, string newName) {
 			// Only one operation may run at a time on the shared worker.
 			if (_worker.IsBusy) throw new Exception("Already working!");
+			RenewProxy();
 			_worker.RunWorkerAsync(new Parameters(operation, target, oldName, newName));
 		}
 

@@ -198,6 +198,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                 throw new Exception("Already working!");
             }
             RequestParameters w = new RequestParameters(Operation.GetCredentials);
+            // Each run closes its proxy, so every request gets a new one.
+            this._proxy = new IdentifyContractClient(AMSServerAddress.Binding(), this.ServerAddress.SvcEP_Identify());
             this._worker.RunWorkerAsync(w);
         }
         public void RefreshMedium(Guid mediumGuid)
@@ -207,6 +209,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                 throw new Exception("Already working!");
             }
             RequestParameters w = new RequestParameters(Operation.RefreshMedium, mediumGuid);
+            this._proxy = new IdentifyContractClient(AMSServerAddress.Binding(), this.ServerAddress.SvcEP_Identify());
             this._worker.RunWorkerAsync(w);
         }
         public void RefreshMediums(List<Guid> mediumGuids)
@@ -216,6 +219,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                 throw new Exception("Already working!");
             }
             RequestParameters w = new RequestParameters(Operation.RefreshMediums, mediumGuids);
+            this._proxy = new IdentifyContractClient(AMSServerAddress.Binding(), this.ServerAddress.SvcEP_Identify());
             this._worker.RunWorkerAsync(w);
         }
         public void RefreshMediumViaProgram(Guid programGuid)
@@ -225,6 +229,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                 throw new Exception("Already working!");
             }
             RequestParameters w = new RequestParameters(Operation.RefreshMediumViaProgram, programGuid);
+            this._proxy = new IdentifyContractClient(AMSServerAddress.Binding(), this.ServerAddress.SvcEP_Identify());
             this._worker.RunWorkerAsync(w);
         }
         public void RefreshMediumsViaProgram(List<Guid> programGuids)
@@ -234,6 +239,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                 throw new Exception("Already working!");
             }
             RequestParameters w = new RequestParameters(Operation.RefreshMediumsViaProgram, programGuids);
+            this._proxy = new IdentifyContractClient(AMSServerAddress.Binding(), this.ServerAddress.SvcEP_Identify());
             this._worker.RunWorkerAsync(w);
         }
 

@@ -157,6 +157,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.Fetch
         {
             // One request at a time per instance; a second Start while busy throws.
             if (_worker.IsBusy)	throw (new System.Exception("Already working!"));
+            // Each run closes its proxy, so every request gets a new one.
+            _proxy = new CybevanServerMgmtSvc.MgrVBrowseContractClient(AMSServerAddress.Binding(), ServerAddress.SvcEP_VBrowser());
             _worker.RunWorkerAsync(new Parameters(mode));
         }
 
@@ -168,6 +170,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.Fetch
         public void Start(Mode mode, Guid guid)
         {
             if (_worker.IsBusy) throw (new System.Exception("Already working!"));
+            _proxy = new CybevanServerMgmtSvc.MgrVBrowseContractClient(AMSServerAddress.Binding(), ServerAddress.SvcEP_VBrowser());
             _worker.RunWorkerAsync(new Parameters(mode, guid));
         }
 
@@ -318,8 +321,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.Fetch
         }
 
         /// <summary>
-        /// Created once in the constructor and closed or aborted at the end of every job, so an
-        /// instance carries a single request.
+        /// Created in the constructor and again by every start, and closed or aborted at the end
+        /// of every job.
         /// </summary>
         protected CybevanServerMgmtSvc.MgrVBrowseContractClient _proxy;
         #endregion
@@ -469,6 +472,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.Fetch
         // One request at a time per instance. By default the GUID is looked up directly as a
         // medium.
         if (_worker.IsBusy) throw new System.Exception("Already working!");
+        _proxy = new CybevanServerMgmtSvc.MgrVBrowseContractClient(AMSServerAddress.Binding(), ServerAddress.SvcEP_VBrowser());
         _worker.RunWorkerAsync(new RequestParameters(guid, fromProgramGuid));
         }
 

@@ -299,6 +299,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List {
             else if (typeof(T) == typeof(VProgram)) { target = Target.Program; }
             else if (typeof(T) == typeof(VMedium)) { target = Target.Medium; }
 
+            // Each run closes its proxy, so every request gets a new one.
+            _proxy = new MgrVBrowseContractClient(AMSServerAddress.Binding(), ServerAddress.SvcEP_VBrowser());
             _worker.RunWorkerAsync(new Parameters(target, start, count, PageSize, category, genre, participants, searchTerms, mediumGuid, programGuid, seriesGuid, userAudienceRatingFilter, visible, sortBy, sortAscending, postFetchSelection));
 		}
 
@@ -578,6 +580,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List {
 		public void Start(int start, int count, string[] searchTerms, ParticipantKind participantKind, AudienceRating userAudienceRatingFilter, bool? visible, bool sortAscending) {
 			if (_worker.IsBusy) throw new Exception("Already working!");
 			// PageSize is fixed at construction and copied into each run's parameters.
+			_proxy = new MgrVBrowseContractClient(AMSServerAddress.Binding(), ServerAddress.SvcEP_VBrowser());
 			_worker.RunWorkerAsync(new Parameters(start, count, PageSize, searchTerms, participantKind, userAudienceRatingFilter, visible, sortAscending));
 		}
 
