@@ -42,6 +42,10 @@ namespace EltaTo.AMS.ClientTools.Tests
                 Assert.Equal(new[] { 2, 2, 1 }, actors.Pages.Select(p => p.Count).ToArray());
                 Assert.Equal(6, actors.Total);
 
+                // A count that is no multiple of the page size ends with a short request.
+                Listing<Participant> three = Listing<Participant>.Of(new ListVParticipantAgent(server.Address, 2), 0, 3, ParticipantKind.Actor);
+                Assert.Equal(new[] { 2, 1 }, three.Pages.Select(p => p.Count).ToArray());
+
                 Listing<Participant> directors = Listing<Participant>.Of(new ListVParticipantAgent(server.Address, 0), 0, 0, ParticipantKind.Director);
                 Assert.Equal("Lana Wachowski", directors.Items.Single().Display);
 
@@ -108,6 +112,10 @@ namespace EltaTo.AMS.ClientTools.Tests
                 VideoListing<VProgram> fromThird = List<VProgram>(server, 2, false, 2, 3);
                 Assert.Equal(new[] { "Episode 2", "Episode 3", "Matrix, The" }, fromThird.Items.Select(p => p.TitleSort).ToArray());
                 Assert.Equal(new[] { 66, 100 }, fromThird.Percents.ToArray());
+
+                VideoListing<VProgram> three = List<VProgram>(server, 2, false, 0, 3);
+                Assert.Equal(new[] { 2, 1 }, three.Pages.Select(p => p.Count).ToArray());
+                Assert.Equal(3, three.Items.Count);
 
                 VideoListing<VProgram> unsortable = List<VProgram>(server, 2, false, 0, 0, sortBy: "NoSuchMember");
                 Assert.NotNull(unsortable.Error);

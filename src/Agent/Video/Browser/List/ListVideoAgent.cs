@@ -319,7 +319,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List {
 				if (count > 0 && pageSize > count) pageSize = count;
 				int start = args.Start;
 
-				T[] responses = null;
+				T[] responses = new T[0];
 				switch (args.Target) {
 					case Target.Series: {
 						MediaItem[] x;
@@ -366,6 +366,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List {
 					// The offset follows the items actually received, so a short page is not
 					// skipped past. Example: Start 30 with 45 received asks from 75.
 					start = args.Start + results.Count;
+					// The last page asks only for what is still wanted.
+					pageSize = Math.Min(pageSize, count - results.Count);
 					switch (args.Target) {
 						case Target.Series: {
 							MediaItem[] x;

@@ -81,6 +81,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
                 // The next page starts right after what was actually received, so a page shorter
                 // than pageSize leaves no gap.
                 start = args.Start + allObjects.Count;
+                // The last page asks only for what is still wanted.
+                pageSize = Math.Min(pageSize, total - allObjects.Count);
 
                 pageObjects = _proxy.ListVCategories(out startIndex, start, pageSize, args.SearchTerms, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
 
@@ -188,6 +190,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
                     )
                 {
                     start = args.Start + allObjects.Count;
+                    // The last page asks only for what is still wanted.
+                    pageSize = Math.Min(pageSize, total - allObjects.Count);
 
                     pageObjects = _proxy.ListVGenres(out startIndex, start, pageSize, args.SearchTerms, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
 
@@ -292,6 +296,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
                 )
                 {
                 start = args.Start + allObjects.Count;
+                // The last page asks only for what is still wanted.
+                pageSize = Math.Min(pageSize, total - allObjects.Count);
 
                 pageObjects = _proxy.ListVParticipants(out startIndex, start, pageSize, args.SearchTerms, args.ParticipantKind, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
 
