@@ -382,12 +382,14 @@ namespace EltaTo.AMS.ClientTools
                                     request.Append("&Width=");
                                     request.Append(rp.Width);
 
-                                    // Download the Web resource and save it into the current file system folder.
-                                    webClient.DownloadFile(request.ToString(), rp.Location.FullName);
+                                    // Download the Web resource into a partial file beside it, so a lookup never finds a file still being written.
+                                    FileInfo partial = new FileInfo(rp.Location.FullName + ".part");
+                                    webClient.DownloadFile(request.ToString(), partial.FullName);
                                     
-                                    // Verify the "integrity" of the image, else, it will fail latter on
-                                    try { using (Image im = Image.FromFile(rp.Location.FullName)) { } }
-                                    catch (Exception e) { Log("Unable to decode Cover Art (" + rp.Location.FullName + "). - " + e.Message, LogLevel.W); }
+                                    // Verify the "integrity" of the image, else, it will fail latter on: art that cannot be decoded is not kept
+                                    try { using (Image im = Image.FromFile(partial.FullName)) { } }
+                                    catch (Exception e) { Log("Unable to decode Cover Art (" + rp.Location.FullName + "). - " + e.Message, LogLevel.W); partial.Delete(); }
+                                    if (partial.ReallyExists()) { rp.Location.Delete(); partial.MoveTo(rp.Location.FullName); }
                                 }
                                 catch (Exception e) {
                                     Log("Unable to retrieve Cover Art (" + rp.MD5 + ") from server (" + rp.ServerAddress.IPAddress + ":" + rp.ServerAddress.Port + ") - " + e.Message, LogLevel.W);

@@ -70,6 +70,15 @@ namespace EltaTo.AMS.ClientTools.Tests
                     Assert.Equal(new Size(20, 30), image.Size);
                 Assert.Equal(new[] { md5 + " Video 0x0", md5 + " Video 30x-1" }, notes.ToArray());
 
+                // Data that is no image is neither kept nor announced; a refresh replaces the file.
+                string broken = server.Service.StoreArt(new byte[] { 1, 2, 3 });
+                Assert.Null(cache.GetFileInfo(server.Address, broken, MediaKind.Video));
+                Assert.Null(cache.GetFileInfo(server.Address, md5, MediaKind.Video, forceRefresh: true));
+                Assert.True(arrived.Wait(TimeSpan.FromSeconds(30)));
+                Assert.Equal(md5 + ".jpg", available[2].Name);
+                Assert.Equal(art, File.ReadAllBytes(available[2].FullName));
+                Assert.False(File.Exists(Path.Combine(cache.VideoCoverArt.FullName, broken + ".jpg")));
+
                 DirectoryInfo export = new DirectoryInfo(Path.Combine(server.Files.Folder.FullName, "export"));
                 cache.Export(MediaKind.Video, export);
                 Assert.Equal(new[] { md5 + ".jpg", md5 + "_30x-1.jpg" }, export.GetFiles().Select(f => f.Name).OrderBy(n => n).ToArray());
