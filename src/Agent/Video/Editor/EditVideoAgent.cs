@@ -950,9 +950,11 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
                             stream.Write(buffer, 0, bytesRead);
                         }
                     } while (bytesRead > 0);
+                    stream.Close();
 
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                     string result = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                    response.Close();
                     // The response body becomes the ArtMD5 sent with the add or edit; an empty
                     // body leaves ArtMD5 empty.
                     if (!string.IsNullOrEmpty(result))
@@ -970,6 +972,11 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
                         basicParameters.ArtStream = null;
                     }
                 }
+            }
+            else if (basicParameters.OwnsArtStream)
+            {
+                // Art given by its ArtMD5 is not uploaded, but an owned stream is still closed.
+                basicParameters.ArtStream = null;
             }
         }
 
