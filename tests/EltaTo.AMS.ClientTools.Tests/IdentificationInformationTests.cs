@@ -26,7 +26,7 @@ namespace EltaTo.AMS.ClientTools.Tests
         [Fact]
         public void ArtIsKeptOnlyWhereTheBundleUsesItAndCopiedOnRequest()
         {
-            Dictionary<string, Stream> art = new Dictionary<string, Stream> { { "aa11", Bytes(1, 2) }, { "bb22", Bytes(3) }, { "cc33", Bytes(4) } };
+            Dictionary<string, Stream> art = new Dictionary<string, Stream> { { "aa11", Bytes(1, 2) }, { "BB22", Bytes(3) }, { "cc33", Bytes(4) } };
             IdentificationInformation id = new IdentificationInformation(Bundle("AA11", "bb22"), art, "test");
             Assert.True(id.HasCoverArt("aa11"));
             Assert.True(id.HasCoverArt("BB22"));
@@ -49,6 +49,7 @@ namespace EltaTo.AMS.ClientTools.Tests
             id.ClearCoverArt();
             Assert.False(id.HasCoverArt("aa11"));
             Assert.Empty(id.CopyOfCoverArts);
+            id.ClearUnusedCoverArt();
         }
 
         [Fact]
@@ -56,13 +57,15 @@ namespace EltaTo.AMS.ClientTools.Tests
         {
             using (TestFiles files = new TestFiles())
             {
-                IdentificationInformation id = new IdentificationInformation(Bundle("ee55", ""), null, "test");
+                IdentificationInformation id = new IdentificationInformation(Bundle("ee55", null), null, "test");
                 id.AddCoverArt("ee55", files.File("cover.jpg", 5));
                 Assert.Equal(5, id.CopyOfCoverArts["ee55"].Length);
                 id.AddCoverArt("EE55", Bytes(1));
                 Assert.Equal(1, id.CopyOfCoverArts["ee55"].Length);
                 id.AddCoverArt("ff66", new FileInfo(Path.Combine(files.Folder.FullName, "missing.jpg")));
                 Assert.False(id.HasCoverArt("ff66"));
+                id.ClearUnusedCoverArt();
+                Assert.True(id.HasCoverArt("ee55"));
             }
         }
 

@@ -84,7 +84,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
         }
         /// <summary>
         /// Keeps only art whose key matches, case-insensitively, the ArtMD5 of the medium, a
-        /// program or a series. The ContainsKey checks stop one key from being added twice when
+        /// program or a series, under the lower-case key that lookups use. The ContainsKey checks stop one key from being added twice when
         /// several entries share the same art.
         /// </summary>
         private void TrimCoverArt()
@@ -108,20 +108,20 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                 {
                     if (this.MediumBundle.Medium != null && !String.IsNullOrEmpty(this.MediumBundle.Medium.ArtMD5) && this.MediumBundle.Medium.ArtMD5.Equals(key, StringComparison.OrdinalIgnoreCase))
                     {
-                        requiredArt.Add(key, this.CoverArts[key]);
+                        requiredArt[key.ToLower()] = this.CoverArts[key];
                     }
                     foreach (VProgram program in this.MediumBundle.Programs)
                     {
                         if (!String.IsNullOrEmpty(program.ArtMD5) && program.ArtMD5.Equals(key, StringComparison.OrdinalIgnoreCase) && !requiredArt.ContainsKey(program.ArtMD5))
                         {
-                            requiredArt.Add(key, this.CoverArts[key]);
+                            requiredArt[key.ToLower()] = this.CoverArts[key];
                         }
                     }
                     foreach (VSeries series in this.MediumBundle.Series)
                     {
                         if (!String.IsNullOrEmpty(series.ArtMD5) && series.ArtMD5.Equals(key, StringComparison.OrdinalIgnoreCase) && !requiredArt.ContainsKey(series.ArtMD5))
                         {
-                            requiredArt.Add(key, this.CoverArts[key]);
+                            requiredArt[key.ToLower()] = this.CoverArts[key];
                         }
                     }
                 }
@@ -315,23 +315,23 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             {
                 // Iterates over a snapshot of the keys, so removing entries does not invalidate
                 // the enumeration.
-                foreach (string key in this._coverArts.Keys.ToList())
+                foreach (string key in this.CoverArts.Keys.ToList())
                 {
                     bool required = false;
-					if (this.MediumBundle.Medium.ArtMD5.Equals(key, StringComparison.OrdinalIgnoreCase))
+					if (String.Equals(this.MediumBundle.Medium.ArtMD5, key, StringComparison.OrdinalIgnoreCase))
                     {
                         required = true;
                     }
 					foreach (VProgram program in this.MediumBundle.Programs)
                     {
-						if (program.ArtMD5.Equals(key, StringComparison.OrdinalIgnoreCase))
+						if (String.Equals(program.ArtMD5, key, StringComparison.OrdinalIgnoreCase))
                         {
                             required = true;
                         }
                     }
                     foreach (VSeries series in this.MediumBundle.Series)
                     {
-						if (series.ArtMD5.Equals(key, StringComparison.OrdinalIgnoreCase))
+						if (String.Equals(series.ArtMD5, key, StringComparison.OrdinalIgnoreCase))
                         {
                             required = true;
                         }
