@@ -101,6 +101,29 @@ namespace EltaTo.AMS.ClientTools.Tests
         }
 
         [Fact]
+        public void AFailedImportRemovesOnlyItsOwnFiles()
+        {
+            using (TestServer server = new TestServer())
+            {
+                ImportInformation info = FileTitle(server, null, "Alien.1979.mkv", 1000);
+                Assert.Null(Import(server, info).Error);
+                FileInfo[] stored = info.DestinationInfo.GetMediaFolder().GetFiles();
+
+                // Imported again, the final files are in the way: the import fails and the
+                // earlier import's files stay.
+                Assert.NotNull(Import(server, info).Error);
+                Assert.Equal(stored.Select(f => f.Name + f.Length), info.DestinationInfo.GetMediaFolder().GetFiles().Select(f => f.Name + f.Length));
+
+                // A registration the server refuses fails the import, which leaves no files.
+                ImportInformation refused = FileTitle(server, null, "Heat.1995.mkv", 1000);
+                refused.DestinationInfo.Location.Guid = Guid.NewGuid();
+                Assert.NotNull(Import(server, refused).Error);
+                Assert.False(Directory.Exists(refused.DestinationInfo.GetMediaFolder().FullName));
+                Assert.Equal(1, server.Service.TotalVMediums());
+            }
+        }
+
+        [Fact]
         public void ADiscIsStoredAsAnImageAndRegistered()
         {
             using (TestServer server = new TestServer())

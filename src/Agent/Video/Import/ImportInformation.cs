@@ -544,11 +544,6 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             }
             else if (IdentificationInfo.MediumBundle.Programs == null)
             {
-                // A null Series collection counts as missing even when every program has a title.
-                return true;
-            }
-            else if (IdentificationInfo.MediumBundle.Series == null)
-            {
                 return true;
             }
             else

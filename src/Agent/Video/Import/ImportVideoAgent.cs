@@ -38,6 +38,10 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
 
         private BackgroundWorker _worker;
 
+        // Final files this run moved into place. Cleanup deletes only these, never the files an
+        // earlier import left at the same destination.
+        private List<string> _placedFiles = new List<string>();
+
         protected ProgressDelegate _onProgress;
         protected CompleteDelegate _onComplete;
 
@@ -234,6 +238,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                 throw new ArgumentNullException("Thread Parameters Missing (Destination)");
 
             DateTime start = DateTime.Now;
+            _placedFiles.Clear();
 
             FileInfo tempMediaFile = parms.DestinationInfo.GetMediaFile(true);
 
@@ -336,17 +341,26 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
 
                 // Renames happen only after all three temporary files are written, so final names
                 // never hold partial data. File.Move throws if a final file already exists, and
-                // that leads to the cleanup below.
+                // that leads to the cleanup below, which leaves that file alone.
                 if (!e.Cancel)
                 {
                     if (tempMediaFile.ReallyExists())
+                    {
                         File.Move(tempMediaFile.FullName, mediaFile.FullName);
+                        _placedFiles.Add(mediaFile.FullName);
+                    }
 
                     if (tempCoverArtFile.ReallyExists())
+                    {
                         File.Move(tempCoverArtFile.FullName, coverArtFile.FullName);
+                        _placedFiles.Add(coverArtFile.FullName);
+                    }
 
                     if (tempMetadataFile.ReallyExists())
+                    {
                         File.Move(tempMetadataFile.FullName, metadataFile.FullName);
+                        _placedFiles.Add(metadataFile.FullName);
+                    }
                 }
 
                 // Registration comes last so the server sees the final path. It is skipped without
@@ -362,11 +376,13 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                     }
                     catch (Exception exc2)
                     {
-                        // Other service errors are swallowed and the import still counts as
-                        // successful. An aborted channel counts as cancellation, and
-                        // RunWorkerCompleted then deletes the files that were just renamed.
+                        // An aborted channel counts as cancellation, and RunWorkerCompleted then
+                        // deletes the files that were just renamed. Any other service error fails
+                        // the import, and the cleanup below deletes them.
                         if (exc2 is CommunicationObjectAbortedException)
                             e.Cancel = true;
+                        else
+                            throw;
                     }
                     finally
                     {
@@ -380,8 +396,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             }
             catch (Exception exception)
             {
-                // Removes temporary and final files. targetFolder.Delete() is not recursive and
-                // throws if the folder still holds other entries.
+                // Removes temporary files and the final files this run placed. The folder is
+                // removed only when nothing else is left in it.
                 e.Result = new RequestResult(start, DateTime.Now);
 
                 if (tempMediaFile.ReallyExists())
@@ -393,16 +409,16 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                 if (tempMetadataFile.ReallyExists())
                     tempMetadataFile.Delete();
 
-                if (mediaFile.ReallyExists())
+                if (_placedFiles.Contains(mediaFile.FullName))
                     mediaFile.Delete();
 
-                if (coverArtFile.ReallyExists())
+                if (_placedFiles.Contains(coverArtFile.FullName))
                     coverArtFile.Delete();
 
-                if (metadataFile.ReallyExists())
+                if (_placedFiles.Contains(metadataFile.FullName))
                     metadataFile.Delete();
 
-                if (targetFolder.ReallyExists())
+                if (targetFolder.ReallyExists() && !targetFolder.EnumerateFileSystemInfos().Any())
                     targetFolder.Delete();
 
                 // Rethrowing puts the error into e.Error for RunWorkerCompleted.
@@ -453,7 +469,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             }
 
             // DoWork leaves temporary files behind on cancellation, and a channel abort leaves
-            // final ones. Both cases are cleaned up here.
+            // the final ones it placed. Both cases are cleaned up here.
             if (e.Cancelled || e.Error != null)
             {
                 if (mediaFile.ReallyExists())
@@ -465,16 +481,16 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                 if (metadataFile.ReallyExists())
                     metadataFile.Delete();
 
-                if (targetFile.ReallyExists())
+                if (_placedFiles.Contains(targetFile.FullName))
                     targetFile.Delete();
 
-                if (targetCoverArtFile.ReallyExists())
+                if (_placedFiles.Contains(targetCoverArtFile.FullName))
                     targetCoverArtFile.Delete();
 
-                if (targetMetadataFile.ReallyExists())
+                if (_placedFiles.Contains(targetMetadataFile.FullName))
                     targetMetadataFile.Delete();
 
-                if (targetFolder.ReallyExists())
+                if (targetFolder.ReallyExists() && !targetFolder.EnumerateFileSystemInfos().Any())
                     targetFolder.Delete();
 
                 // After failure or cancellation progress returns to 0, and a cancelled completion
