@@ -179,9 +179,20 @@ namespace EltaTo.AMS.ClientTools.Tests
                 failing.SourceInfo.File.Delete();
                 ImportInformation moved = FileTitle(server, null, "Heat.1995.mkv", 200000);
                 moved.DestinationInfo.DeleteSourceAfterTransfer = true;
+                // A title the server refuses to register, and one whose media an earlier import left.
+                ImportInformation refused = FileTitle(server, null, "Alien.1979.mkv", 1000);
+                refused.DestinationInfo.Location.Guid = Guid.NewGuid();
+                ImportInformation again = FileTitle(server, null, "Fargo.1996.mkv", 1000);
+                FileInfo earlier = again.DestinationInfo.GetMediaFile();
+                Directory.CreateDirectory(earlier.DirectoryName);
+                File.WriteAllText(earlier.FullName, "earlier import");
                 ImportJob job = new ImportJob();
                 job.Files.Add(failing);
                 job.Files.Add(moved);
+                job.Files.Add(refused);
+                job.Files.Add(again);
+                ImportJob ignored = new ImportJob();
+                ignored.Files.Add(failing);
 
                 ImportExVideoAgent agent = new ImportExVideoAgent(server.Address);
                 List<string> titles = new List<string>();
@@ -189,14 +200,17 @@ namespace EltaTo.AMS.ClientTools.Tests
                 ManualResetEventSlim done = new ManualResetEventSlim();
                 agent.OnJobProgress += (sender, index, count, item) => titles.Add(index + "/" + count + " " + (item == null ? "-" : item.TitleDisplay));
                 agent.OnComplete += (sender, time, cancelled, error) => { failure = error; done.Set(); };
-                Ui.Start(() => agent.Start(job));
+                // A start while the job runs is ignored.
+                Ui.Start(() => { agent.Start(job); agent.Start(ignored); });
                 Ui.Wait(done);
 
                 Assert.Null(failure);
-                Assert.Equal(new[] { "0/0 -", "1/2 Ronin", "2/2 Heat", "2/2 -" }, titles.ToArray());
+                Assert.Equal(new[] { "0/0 -", "1/4 Ronin", "2/4 Heat", "3/4 Alien", "4/4 Fargo", "4/4 -" }, titles.ToArray());
                 Assert.StartsWith("Data transfer failure", agent.Result.Failures[failing].Message);
-                Assert.Single(agent.Result.Failures);
+                Assert.Equal(new[] { failing, refused, again }, agent.Result.Failures.Keys.ToArray());
                 Assert.Empty(failing.DestinationInfo.GetMediaFolder().GetFiles());
+                Assert.False(refused.DestinationInfo.GetMediaFile().Exists);
+                Assert.Equal("earlier import", File.ReadAllText(earlier.FullName));
 
                 Assert.True(moved.DestinationInfo.GetMediaFile().Exists);
                 Assert.False(File.Exists(moved.SourceInfo.File.FullName));

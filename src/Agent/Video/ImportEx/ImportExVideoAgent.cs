@@ -183,12 +183,12 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 			if (job.Count <= 0)
 				throw new ArgumentNullException("job.Count");
 
-			// Assign 
-			Job = job;
-
 			// Check background thread
 			if (_worker != null)
 				return;
+
+			// Assign 
+			Job = job;
 
 			// Initialize the background thread
 			_worker = new BackgroundWorker();
@@ -239,6 +239,13 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 				// Notify
 				worker.ReportProgress(0, new JobProgressParameters(index + 1, Job.Count, info));
 
+				// A title without source or destination fails alone, as the checks below record it.
+				if (info.SourceInfo == null || info.DestinationInfo == null)
+				{
+					failures.Add(info, new ArgumentNullException(info.SourceInfo == null ? "Thread Parameters Missing (Source)" : "Thread Parameters Missing (Destination)"));
+					continue;
+				}
+
 				// The true variants are temporary staging paths and the false variants are the
 				// final paths. Files are written to the first set and moved to the second only
 				// after all three are written.
@@ -260,6 +267,10 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 				// itself, the copy is skipped and the file is never deleted by the cleanup below.
 				if ((info.SourceInfo.File != null) && (destinationMediaFile2.ReallyExists()))
 					sourceIsDestination = (info.SourceInfo.File.FullName.Equals(destinationMediaFile2.FullName, StringComparison.OrdinalIgnoreCase));
+
+				// Final files this title moved into place and may still take back. Once the source
+				// is deleted or the server knows the medium, they stay.
+				List<string> placed = new List<string>();
 
 				// Request bundle files
 				try
@@ -372,13 +383,22 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 					{
 						// If the file exists, move it
 						if (destinationMediaFile.ReallyExists())
+						{
 							System.IO.File.Move(destinationMediaFile.FullName, destinationMediaFile2.FullName);
+							placed.Add(destinationMediaFile2.FullName);
+						}
 						// File.Move throws when the target already exists. The catch below then
-						// records the failure and removes this title's final files.
+						// records the failure and removes the final files this title placed.
 						if (destinationCoverArtFile.ReallyExists())
+						{
 							System.IO.File.Move(destinationCoverArtFile.FullName, destinationCoverArtFile2.FullName);
+							placed.Add(destinationCoverArtFile2.FullName);
+						}
 						if (destinationMetadataFile.ReallyExists())
+						{
 							System.IO.File.Move(destinationMetadataFile.FullName, destinationMetadataFile2.FullName);
+							placed.Add(destinationMetadataFile2.FullName);
+						}
 					}
 
 					// Delete the source file (if requested)
@@ -388,6 +408,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 							// A source that cannot be deleted does not fail a title that has
 							// already been moved into place.
 							info.SourceInfo.File.Delete();
+							placed.Clear();
 						}
 						catch { }
 
@@ -401,14 +422,19 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 							{
 								// A location with an empty Guid is not registered with the server.
 								if (!(info.DestinationInfo.Location.Guid.Equals(Guid.Empty)))
+								{
 									client.ImportVMedium(info.DestinationInfo.Location.Guid, info.DestinationInfo.GetMediaPartialPath());
+									placed.Clear();
+								}
 							}
 							catch (Exception exc)
 							{
 								// Only an aborted channel turns into cancellation of the run. Any
-								// other service error is ignored, and the title stays imported.
+								// other service error fails the title.
 								if (exc is CommunicationObjectAbortedException)
 									e.Cancel = true;
+								else
+									throw;
 							}
 						}
 						finally
@@ -433,13 +459,13 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 						// DirectoryInfo.Delete() without recursion fails on a non-empty folder,
 						// and the swallowed error means the folder is only removed when it is
 						// empty.
-						if (!sourceIsDestination && destinationMediaFile2.ReallyExists())
+						if (!sourceIsDestination && placed.Contains(destinationMediaFile2.FullName))
 							destinationMediaFile2.Delete();
 
-						if (destinationCoverArtFile2.ReallyExists())
+						if (placed.Contains(destinationCoverArtFile2.FullName))
 							destinationCoverArtFile2.Delete();
 
-						if (destinationMetadataFile2.ReallyExists())
+						if (placed.Contains(destinationMetadataFile2.FullName))
 							destinationMetadataFile2.Delete();
 
 						if (mediaFolder.ReallyExists())
@@ -464,15 +490,15 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 				// If transfer is canceled, remove the progress file
 				if (worker.CancellationPending)
 				{
-					// The title in progress when cancellation is seen is removed, even if its
-					// files were already moved into place.
+					// The title in progress when cancellation is seen is removed, unless its
+					// source was deleted or the server was told of it.
 					try
 					{
-						if (!sourceIsDestination && destinationMediaFile2.ReallyExists())
+						if (!sourceIsDestination && placed.Contains(destinationMediaFile2.FullName))
 							destinationMediaFile2.Delete();
-						if (destinationCoverArtFile2.ReallyExists())
+						if (placed.Contains(destinationCoverArtFile2.FullName))
 							destinationCoverArtFile2.Delete();
-						if (destinationMetadataFile2.ReallyExists())
+						if (placed.Contains(destinationMetadataFile2.FullName))
 							destinationMetadataFile2.Delete();
 
 						// Remove the folder if it should be empty
