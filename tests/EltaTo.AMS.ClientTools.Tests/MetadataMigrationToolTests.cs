@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Alvotor.MetadataServices.TheMovieDB.org.JSON;
 using EltaTo.AMS.ClientTools.Agent.Video.Import;
 using EltaTo.AMS.ClientTools.Agent.Video.ImportEx;
 using EltaTo.Media.Generic;
@@ -34,6 +35,11 @@ namespace EltaTo.AMS.ClientTools.Tests
             Assert.Equal(new[] { program.Guid }, bundle.Medium.Programs.ToArray());
             Assert.Equal("The Matrix", bundle.Medium.TitleDisplay);
             Assert.Equal("", bundle.Medium.ArtMD5);
+
+            // A movie without release date is identified with an unknown date.
+            Movie undated = Records.Matrix();
+            undated.release_date = null;
+            Assert.Equal("", MetadataMigrationTool.NewIdentificationInformation(undated, null).MediumBundle.Programs[0].ReleaseDate.ToString());
         }
 
         [Fact]
@@ -61,6 +67,12 @@ namespace EltaTo.AMS.ClientTools.Tests
             // A deep clone: the first program's lists are not shared.
             second.Genres.Clear();
             Assert.Single(first.Genres);
+
+            // An episode not yet aired is added with an unknown date.
+            Episode unaired = Records.Episode(1, 3);
+            unaired.air_date = null;
+            MetadataMigrationTool.AddIdentificationInformation(id, unaired, Records.Ratings("US", "TV-14"));
+            Assert.Equal("", id.MediumBundle.Programs[2].ReleaseDate.ToString());
         }
 
         [Fact]

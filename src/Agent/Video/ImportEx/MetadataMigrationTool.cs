@@ -101,7 +101,12 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
             }
             program.TitleDisplay = movie.title;
             program.TitleSort = TitlingTool.StrU_ForSortingPurposes(program.TitleDisplay);
-            program.ReleaseDate = new ReleaseDate(movie.release_date);
+            // A missing or unparsable release date leaves ReleaseDate at its default.
+            try
+            {
+                program.ReleaseDate = new ReleaseDate(movie.release_date);
+            }
+            catch { }
             // A missing runtime becomes 0.
             program.RunningTime = movie.runtime.GetValueOrDefault();
 
@@ -336,7 +341,15 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
             program.Season = episode.season_number.GetValueOrDefault();
             program.Episode = episode.episode_number.GetValueOrDefault();
             //Program - Release Date
-            program.ReleaseDate = new ReleaseDate(episode.air_date);
+            // A missing or unparsable air date leaves the date unknown, not the cloned one.
+            try
+            {
+                program.ReleaseDate = new ReleaseDate(episode.air_date);
+            }
+            catch
+            {
+                program.ReleaseDate = new ReleaseDate(0, 0, 0);
+            }
 
             //Program - Content Ratings
             foreach (ContentRating contentRating in contentRatings.results)
