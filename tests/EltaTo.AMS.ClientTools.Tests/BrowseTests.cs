@@ -45,6 +45,7 @@ namespace EltaTo.AMS.ClientTools.Tests
                 // A count that is no multiple of the page size ends with a short request.
                 Listing<Participant> three = Listing<Participant>.Of(new ListVParticipantAgent(server.Address, 2), 0, 3, ParticipantKind.Actor);
                 Assert.Equal(new[] { 2, 1 }, three.Pages.Select(p => p.Count).ToArray());
+                Assert.Equal(new[] { 2, 1 }, Listing<string>.Of(new ListVGenreAgent(server.Address, 2), 0, 3).Pages.Select(p => p.Count).ToArray());
 
                 Listing<Participant> directors = Listing<Participant>.Of(new ListVParticipantAgent(server.Address, 0), 0, 0, ParticipantKind.Director);
                 Assert.Equal("Lana Wachowski", directors.Items.Single().Display);

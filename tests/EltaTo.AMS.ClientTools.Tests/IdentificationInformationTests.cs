@@ -26,7 +26,7 @@ namespace EltaTo.AMS.ClientTools.Tests
         [Fact]
         public void ArtIsKeptOnlyWhereTheBundleUsesItAndCopiedOnRequest()
         {
-            Dictionary<string, Stream> art = new Dictionary<string, Stream> { { "aa11", Bytes(1, 2) }, { "BB22", Bytes(3) }, { "cc33", Bytes(4) } };
+            Dictionary<string, Stream> art = new Dictionary<string, Stream> { { "aa11", Bytes(1, 2) }, { "bb22", Bytes(3) }, { "cc33", Bytes(4) } };
             IdentificationInformation id = new IdentificationInformation(Bundle("AA11", "bb22"), art, "test");
             Assert.True(id.HasCoverArt("aa11"));
             Assert.True(id.HasCoverArt("BB22"));

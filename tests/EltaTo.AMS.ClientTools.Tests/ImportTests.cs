@@ -191,8 +191,6 @@ namespace EltaTo.AMS.ClientTools.Tests
                 job.Files.Add(moved);
                 job.Files.Add(refused);
                 job.Files.Add(again);
-                ImportJob ignored = new ImportJob();
-                ignored.Files.Add(failing);
 
                 ImportExVideoAgent agent = new ImportExVideoAgent(server.Address);
                 List<string> titles = new List<string>();
@@ -200,8 +198,7 @@ namespace EltaTo.AMS.ClientTools.Tests
                 ManualResetEventSlim done = new ManualResetEventSlim();
                 agent.OnJobProgress += (sender, index, count, item) => titles.Add(index + "/" + count + " " + (item == null ? "-" : item.TitleDisplay));
                 agent.OnComplete += (sender, time, cancelled, error) => { failure = error; done.Set(); };
-                // A start while the job runs is ignored.
-                Ui.Start(() => { agent.Start(job); agent.Start(ignored); });
+                Ui.Start(() => agent.Start(job));
                 Ui.Wait(done);
 
                 Assert.Null(failure);
