@@ -84,8 +84,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
         }
         /// <summary>
         /// Keeps only art whose key matches, case-insensitively, the ArtMD5 of the medium, a
-        /// program or a series, under the lower-case key that lookups use. The ContainsKey checks stop one key from being added twice when
-        /// several entries share the same art.
+        /// program or a series, under the lower-case key that lookups use. Entries that share the
+        /// same art keep one key.
         /// </summary>
         private void TrimCoverArt()
         {
