@@ -488,27 +488,27 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.Fetch
                 e.Result = null;
                 // T selects the server call. A T other than VSeries, VProgram or VMedium makes no
                 // call and completes with default(T).
-                T obj = default(T);
+                T item = default(T);
 
                 if (typeof(T) == typeof(VSeries))
                     {
                     // The cast goes through object because C# does not convert a concrete type to
                     // a type parameter directly.
-                    obj = (T) (object) _proxy.GetVSeries(args.Guid);
+                    item = (T) (object) _proxy.GetVSeries(args.Guid);
                     }
 
                 else if (typeof(T) == typeof(VProgram))
                     {
-                    obj = (T)(object)_proxy.GetVProgram(args.Guid);
+                    item = (T)(object)_proxy.GetVProgram(args.Guid);
                     }
 
                 else if (typeof(T) == typeof(VMedium))
                     {
                     // FromProgramGuid is honoured only for VMedium; the other types ignore it.
                     if (args.FromProgramGuid)
-                        obj = (T)(object)_proxy.GetVMediumFromProgram(args.Guid);
+                        item = (T)(object)_proxy.GetVMediumFromProgram(args.Guid);
                     else
-                        obj = (T)(object)_proxy.GetVMedium(args.Guid);
+                        item = (T)(object)_proxy.GetVMedium(args.Guid);
                     }
 
                 if (_worker.CancellationPending)
@@ -516,7 +516,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.Fetch
                     e.Cancel = true;
                 }
 
-                e.Result = obj;
+                e.Result = item;
             }
 
             catch (Exception exc)

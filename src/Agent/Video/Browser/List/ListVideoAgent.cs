@@ -257,9 +257,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List {
 			}
 		}
 		protected virtual void NotifyOnProgress(int percent, List<T> items, int total) {
-			ProgressDelegate _handler;
-			lock (_eventLocker) { _handler = _onProgress; }
-			if (_handler != null) _handler(this, percent, items, total);
+			ProgressDelegate handler;
+			lock (_eventLocker) { handler = _onProgress; }
+			if (handler != null) handler(this, percent, items, total);
 		}
 
         public delegate void CompleteDelegate(object sender, List<T> items, int total, bool cancelled, Exception error, PostFetchSelection postFetchSelection);
@@ -274,9 +274,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List {
 			}
 		}
         protected virtual void NotifyOnComplete(List<T> items, int total, bool cancelled, Exception error, PostFetchSelection postFetchSelection) {
-			CompleteDelegate _handler;
-			lock (_eventLocker) { _handler = _onComplete; }
-			if (_handler != null) _handler(this, items, total, cancelled, error, postFetchSelection);
+			CompleteDelegate handler;
+			lock (_eventLocker) { handler = _onComplete; }
+			if (handler != null) handler(this, items, total, cancelled, error, postFetchSelection);
 		}
 		#endregion
 		#endregion
@@ -548,9 +548,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List {
 			}
 		}
 		protected virtual void NotifyOnComplete(List<T> items, int total, bool cancelled, Exception error) {
-			CompleteDelegate _handler;
-			lock (_eventLocker) { _handler = _onComplete; }
-			if (_handler != null) _handler(this, items, total, cancelled, error);
+			CompleteDelegate handler;
+			lock (_eventLocker) { handler = _onComplete; }
+			if (handler != null) handler(this, items, total, cancelled, error);
 		}
 
 		public delegate void ProgressDelegate(object sender, int percent, List<T> items, int total);
@@ -565,9 +565,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List {
 			}
 		}
 		protected virtual void NotifyOnProgress(int percent, List<T> items, int total) {
-			ProgressDelegate _handler;
-			lock (_eventLocker) { _handler = _onProgress; }
-			if (_handler != null) _handler(this, percent, items, total);
+			ProgressDelegate handler;
+			lock (_eventLocker) { handler = _onProgress; }
+			if (handler != null) handler(this, percent, items, total);
 		}
 		#endregion
 

@@ -38,7 +38,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
             e.Result = null;
             List<string> allObjects = new List<string>();
 
-            int startIndex;
+            int serverTotal;
             int total = args.Count;
             int pageSize = args.PageSize;
             
@@ -51,15 +51,15 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
             
             int start = args.Start;
 
-            string[] pageObjects = _proxy.ListVCategories(out startIndex, start, pageSize, args.SearchTerms, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
+            string[] pageObjects = _proxy.ListVCategories(out serverTotal, start, pageSize, args.SearchTerms, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
 
             // A negative count means the total is unknown. It is then the distance from the first
-            // position to the returned startIndex. For example, start 20 and startIndex 150 give a
+            // position to the server's total. For example, start 20 and serverTotal 150 give a
             // total of 130.
             if (total < 0)
                 {
                 // We don't have a total count, we'll have to calculate it ourselves:
-                total = startIndex - start;
+                total = serverTotal - start;
                 }
 
             // Progress is the collected count as a percentage of the total, so 40 of 130 reports
@@ -67,7 +67,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
             allObjects.AddRange(pageObjects);
 
             // Give what we got so far:
-            _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<string>(startIndex, pageObjects.ToList()));
+            _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<string>(serverTotal, pageObjects.ToList()));
 
             // Stop when the total is reached, when the server returns an empty page, or when
             // cancellation is requested. The empty-page test ends the loop even if the total is
@@ -84,11 +84,11 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
                 // The last page asks only for what is still wanted.
                 pageSize = Math.Min(pageSize, total - allObjects.Count);
 
-                pageObjects = _proxy.ListVCategories(out startIndex, start, pageSize, args.SearchTerms, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
+                pageObjects = _proxy.ListVCategories(out serverTotal, start, pageSize, args.SearchTerms, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
 
                 allObjects.AddRange(pageObjects);
 
-                _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<string>(startIndex, pageObjects.ToList()));
+                _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<string>(serverTotal, pageObjects.ToList()));
                 }
 
             // The partial list is still stored below. With Cancel set, though, BackgroundWorker
@@ -99,8 +99,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
                 e.Cancel = true;
                 }
             
-            // startIndex here is the value returned by the last call made.
-            e.Result = new Results<string>(startIndex, allObjects);
+            // serverTotal here is the value returned by the last call made.
+            e.Result = new Results<string>(serverTotal, allObjects);
             }
 
         catch (Exception exc)
@@ -161,7 +161,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
                 e.Result = null;
                 List<string> allObjects = new List<string>();
 
-                int startIndex;
+                int serverTotal;
                 int total = args.Count;
                 int pageSize = args.PageSize;
 
@@ -170,18 +170,18 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
 
                 int start = args.Start;
 
-                string[] pageObjects = _proxy.ListVGenres(out startIndex, start, pageSize, args.SearchTerms, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
+                string[] pageObjects = _proxy.ListVGenres(out serverTotal, start, pageSize, args.SearchTerms, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
 
                 if (total < 0)
                 {
                     // We don't have a total count, we'll have to calculate it ourselves:
-                    total = startIndex - start;
+                    total = serverTotal - start;
                 }
 
                 allObjects.AddRange(pageObjects);
 
                 // Give what we got so far:
-                _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<string>(startIndex, pageObjects.ToList()));
+                _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<string>(serverTotal, pageObjects.ToList()));
 
                 while (
                     (allObjects.Count < total) &&
@@ -193,11 +193,11 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
                     // The last page asks only for what is still wanted.
                     pageSize = Math.Min(pageSize, total - allObjects.Count);
 
-                    pageObjects = _proxy.ListVGenres(out startIndex, start, pageSize, args.SearchTerms, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
+                    pageObjects = _proxy.ListVGenres(out serverTotal, start, pageSize, args.SearchTerms, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
 
                     allObjects.AddRange(pageObjects);
 
-                    _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<string>(startIndex, pageObjects.ToList()));
+                    _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<string>(serverTotal, pageObjects.ToList()));
                 }
 
                 if (_worker.CancellationPending)
@@ -205,7 +205,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
                     e.Cancel = true;
                 }
 
-                e.Result = new Results<string>(startIndex, allObjects);
+                e.Result = new Results<string>(serverTotal, allObjects);
             }
 
             catch (Exception exc)
@@ -261,7 +261,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
             e.Result = null;
             List<Participant> allObjects = new List<Participant>();
 
-            int startIndex;
+            int serverTotal;
             int total = args.Count;
             int pageSize = args.PageSize;
             
@@ -271,22 +271,22 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
             int start = args.Start;
 
             // The server answers with strings, and each one is wrapped in a Participant below.
-            string[] pageObjects = _proxy.ListVParticipants(out startIndex, start, pageSize, args.SearchTerms, args.ParticipantKind, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
+            string[] pageObjects = _proxy.ListVParticipants(out serverTotal, start, pageSize, args.SearchTerms, args.ParticipantKind, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
 
             if (total < 0)
                 {
                 // We don't have a total count, we'll have to calculate it ourselves:
-                total = startIndex - start;
+                total = serverTotal - start;
                 }
 
             // The first page is wrapped twice: once for this page's progress report and once for
             // the running list. The two lists therefore hold separate Participant objects.
-            List<Participant> noTotalPageObjects = new List<Participant>();
-            foreach (string serie in pageObjects)	noTotalPageObjects.Add(new Participant(serie));
-            foreach (string guid in pageObjects)	allObjects.Add(new Participant(guid));
+            List<Participant> pageParticipants = new List<Participant>();
+            foreach (string name in pageObjects)	pageParticipants.Add(new Participant(name));
+            foreach (string name in pageObjects)	allObjects.Add(new Participant(name));
 
             // Give what we got so far:
-            _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<Participant>(startIndex, noTotalPageObjects.ToList()));
+            _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<Participant>(serverTotal, pageParticipants.ToList()));
 
             // Now process with the next pages
             while (
@@ -299,18 +299,18 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
                 // The last page asks only for what is still wanted.
                 pageSize = Math.Min(pageSize, total - allObjects.Count);
 
-                pageObjects = _proxy.ListVParticipants(out startIndex, start, pageSize, args.SearchTerms, args.ParticipantKind, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
+                pageObjects = _proxy.ListVParticipants(out serverTotal, start, pageSize, args.SearchTerms, args.ParticipantKind, args.UserAudienceRatingFilter, args.Visible, args.SortAscending);
 
                 // A fresh list for every page, so each progress report holds only that page's
                 // items.
-                noTotalPageObjects = new List<Participant>();
-                foreach (string serie in pageObjects)
+                pageParticipants = new List<Participant>();
+                foreach (string name in pageObjects)
                     {
-                    allObjects.Add(new Participant(serie));
-                    noTotalPageObjects.Add(new Participant(serie));
+                    allObjects.Add(new Participant(name));
+                    pageParticipants.Add(new Participant(name));
                     }
 
-                _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<Participant>(startIndex, noTotalPageObjects.ToList()));
+                _worker.ReportProgress((allObjects.Count * 100).SafeDivide(total, 0), new Results<Participant>(serverTotal, pageParticipants.ToList()));
                 }
 
             if (_worker.CancellationPending)
@@ -318,7 +318,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Browser.List
                 e.Cancel = true;
                 }
             
-            e.Result = new Results<Participant>(startIndex, allObjects);
+            e.Result = new Results<Participant>(serverTotal, allObjects);
             }
 
         catch (Exception exc)
