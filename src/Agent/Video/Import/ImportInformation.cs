@@ -1151,14 +1151,14 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
 
                 foreach (VProgram vp in IdentificationInfo.MediumBundle.Programs)
                 {
-                    List<string> prefix = new List<string>();
+                    List<string> genres = new List<string>();
 
                     foreach (GenreInSomething p in vp.Genres)
                     {
-                        prefix.Add(p.Name);
+                        genres.Add(p.Name);
                     }
 
-                    sl.Add(prefix.ToString_SeparatedBy<string>(internalSeparator, 0, true));
+                    sl.Add(genres.ToString_SeparatedBy<string>(internalSeparator, 0, true));
                 }
 
                 return sl.ToString_SeparatedBy<string>(separator, 0, true);

@@ -326,9 +326,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                         }
                     }
                 }
-                catch (Exception exc2)
+                catch (Exception exc)
                 {
-                    throw new Exception("Data transfer failure: " + exc2.Message, exc2);
+                    throw new Exception("Data transfer failure: " + exc.Message, exc);
                 }
 
                 // Each later step runs only if nothing before it cancelled. WriteCoverArt can
@@ -374,12 +374,12 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
                         if (!parms.DestinationInfo.Location.Guid.Equals(Guid.Empty))
                             vedit.ImportVMedium(parms.DestinationInfo.Location.Guid, parms.DestinationInfo.GetMediaPartialPath());
                     }
-                    catch (Exception exc2)
+                    catch (Exception exc)
                     {
                         // An aborted channel counts as cancellation, and RunWorkerCompleted then
                         // deletes the files that were just renamed. Any other service error fails
                         // the import, and the cleanup below deletes them.
-                        if (exc2 is CommunicationObjectAbortedException)
+                        if (exc is CommunicationObjectAbortedException)
                             e.Cancel = true;
                         else
                             throw;

@@ -197,10 +197,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             {
                 throw new Exception("Already working!");
             }
-            RequestParameters w = new RequestParameters(Operation.GetCredentials);
             // Each run closes its proxy, so every request gets a new one.
             this._proxy = new IdentifyContractClient(AMSServerAddress.Binding(), this.ServerAddress.SvcEP_Identify());
-            this._worker.RunWorkerAsync(w);
+            this._worker.RunWorkerAsync(new RequestParameters(Operation.GetCredentials));
         }
         public void RefreshMedium(Guid mediumGuid)
         {
@@ -208,9 +207,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             {
                 throw new Exception("Already working!");
             }
-            RequestParameters w = new RequestParameters(Operation.RefreshMedium, mediumGuid);
             this._proxy = new IdentifyContractClient(AMSServerAddress.Binding(), this.ServerAddress.SvcEP_Identify());
-            this._worker.RunWorkerAsync(w);
+            this._worker.RunWorkerAsync(new RequestParameters(Operation.RefreshMedium, mediumGuid));
         }
         public void RefreshMediums(List<Guid> mediumGuids)
         {
@@ -218,9 +216,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             {
                 throw new Exception("Already working!");
             }
-            RequestParameters w = new RequestParameters(Operation.RefreshMediums, mediumGuids);
             this._proxy = new IdentifyContractClient(AMSServerAddress.Binding(), this.ServerAddress.SvcEP_Identify());
-            this._worker.RunWorkerAsync(w);
+            this._worker.RunWorkerAsync(new RequestParameters(Operation.RefreshMediums, mediumGuids));
         }
         public void RefreshMediumViaProgram(Guid programGuid)
         {
@@ -228,9 +225,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             {
                 throw new Exception("Already working!");
             }
-            RequestParameters w = new RequestParameters(Operation.RefreshMediumViaProgram, programGuid);
             this._proxy = new IdentifyContractClient(AMSServerAddress.Binding(), this.ServerAddress.SvcEP_Identify());
-            this._worker.RunWorkerAsync(w);
+            this._worker.RunWorkerAsync(new RequestParameters(Operation.RefreshMediumViaProgram, programGuid));
         }
         public void RefreshMediumsViaProgram(List<Guid> programGuids)
         {
@@ -238,9 +234,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             {
                 throw new Exception("Already working!");
             }
-            RequestParameters w = new RequestParameters(Operation.RefreshMediumsViaProgram, programGuids);
             this._proxy = new IdentifyContractClient(AMSServerAddress.Binding(), this.ServerAddress.SvcEP_Identify());
-            this._worker.RunWorkerAsync(w);
+            this._worker.RunWorkerAsync(new RequestParameters(Operation.RefreshMediumsViaProgram, programGuids));
         }
 
         // --------------
@@ -250,37 +245,36 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
 
         private void _worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            RequestParameters r = e.Argument as RequestParameters;
+            RequestParameters request = e.Argument as RequestParameters;
             // An argument of any other type ends the run with no result.
-            if (r == null)
+            if (request == null)
             {
                 return;
             }
             e.Result = null;
             try
             {
-                switch (r.Operation)
+                switch (request.Operation)
                 {
                     case Operation.GetCredentials: {
                         IWSServerAddress server = this._proxy.GetVideoIdentificationCredentials();
-                        Result s = new Result(server);
-                        e.Result = s;
+                        e.Result = new Result(server);
                         break;
                     }
                     case Operation.RefreshMedium: {
-                        this._proxy.UpdateVideoMetadata_OfMedium(r.Guid, r.ForceRefresh);
+                        this._proxy.UpdateVideoMetadata_OfMedium(request.Guid, request.ForceRefresh);
                         break;
                         }
                     case Operation.RefreshMediums: {
-                        this._proxy.UpdateVideoMetadata_OfMediums(r.Guids.ToArray(), r.ForceRefresh);
+                        this._proxy.UpdateVideoMetadata_OfMediums(request.Guids.ToArray(), request.ForceRefresh);
                         break;
                     }
                     case Operation.RefreshMediumViaProgram: {
-                        this._proxy.UpdateVideoMetadata_OfMediumViaProgram(r.Guid, r.ForceRefresh);
+                        this._proxy.UpdateVideoMetadata_OfMediumViaProgram(request.Guid, request.ForceRefresh);
                         break;
                     }
                     case Operation.RefreshMediumsViaProgram: {
-                        this._proxy.UpdateVideoMetadata_OfMediumsViaProgram(r.Guids.ToArray(), r.ForceRefresh);
+                        this._proxy.UpdateVideoMetadata_OfMediumsViaProgram(request.Guids.ToArray(), request.ForceRefresh);
                         break;
                     }
                 }
@@ -315,24 +309,24 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
         }
         private void _worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            Result r = null;
+            Result result = null;
             try
             {
                 // When the work was cancelled or failed, reading e.Result throws, so the exception
-                // is swallowed and r stays null. Refresh operations never set a result, so they
-                // also report a null address.
-                r = (Result)e.Result;
+                // is swallowed and result stays null. Refresh operations never set a result, so
+                // they also report a null address.
+                result = (Result)e.Result;
             }
             catch
             {
                 // Ignored
             }
-            if (r == null)
+            if (result == null)
             {
                 this.NotifyOnComplete(null, e.Cancelled, e.Error);
                 return;
             }
-            this.NotifyOnComplete(r.ServerAddress, e.Cancelled, e.Error);
+            this.NotifyOnComplete(result.ServerAddress, e.Cancelled, e.Error);
         }
         #endregion
     }

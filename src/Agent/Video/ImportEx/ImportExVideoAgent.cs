@@ -253,9 +253,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 				System.IO.FileInfo destinationCoverArtFile = info.DestinationInfo.GetCoverArtFile(true);
 				System.IO.FileInfo destinationMetadataFile = info.DestinationInfo.GetMetadataFile(true);
 
-				System.IO.FileInfo destinationMediaFile2 = info.DestinationInfo.GetMediaFile(false);
-				System.IO.FileInfo destinationCoverArtFile2 = info.DestinationInfo.GetCoverArtFile(false);
-				System.IO.FileInfo destinationMetadataFile2 = info.DestinationInfo.GetMetadataFile(false);
+				System.IO.FileInfo finalMediaFile = info.DestinationInfo.GetMediaFile(false);
+				System.IO.FileInfo finalCoverArtFile = info.DestinationInfo.GetCoverArtFile(false);
+				System.IO.FileInfo finalMetadataFile = info.DestinationInfo.GetMetadataFile(false);
 
 				System.IO.DirectoryInfo mediaFolder = info.DestinationInfo.GetMediaFolder();
 				if (!mediaFolder.ReallyExists())
@@ -265,8 +265,8 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 				bool sourceIsDestination = false;
 				// Only checked when the final media file already exists. When it is the source
 				// itself, the copy is skipped and the file is never deleted by the cleanup below.
-				if ((info.SourceInfo.File != null) && (destinationMediaFile2.ReallyExists()))
-					sourceIsDestination = (info.SourceInfo.File.FullName.Equals(destinationMediaFile2.FullName, StringComparison.OrdinalIgnoreCase));
+				if ((info.SourceInfo.File != null) && (finalMediaFile.ReallyExists()))
+					sourceIsDestination = (info.SourceInfo.File.FullName.Equals(finalMediaFile.FullName, StringComparison.OrdinalIgnoreCase));
 
 				// Final files this title moved into place and may still take back. Once the source
 				// is deleted or the server knows the medium, they stay.
@@ -384,20 +384,20 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 						// If the file exists, move it
 						if (destinationMediaFile.ReallyExists())
 						{
-							System.IO.File.Move(destinationMediaFile.FullName, destinationMediaFile2.FullName);
-							placed.Add(destinationMediaFile2.FullName);
+							System.IO.File.Move(destinationMediaFile.FullName, finalMediaFile.FullName);
+							placed.Add(finalMediaFile.FullName);
 						}
 						// File.Move throws when the target already exists. The catch below then
 						// records the failure and removes the final files this title placed.
 						if (destinationCoverArtFile.ReallyExists())
 						{
-							System.IO.File.Move(destinationCoverArtFile.FullName, destinationCoverArtFile2.FullName);
-							placed.Add(destinationCoverArtFile2.FullName);
+							System.IO.File.Move(destinationCoverArtFile.FullName, finalCoverArtFile.FullName);
+							placed.Add(finalCoverArtFile.FullName);
 						}
 						if (destinationMetadataFile.ReallyExists())
 						{
-							System.IO.File.Move(destinationMetadataFile.FullName, destinationMetadataFile2.FullName);
-							placed.Add(destinationMetadataFile2.FullName);
+							System.IO.File.Move(destinationMetadataFile.FullName, finalMetadataFile.FullName);
+							placed.Add(finalMetadataFile.FullName);
 						}
 					}
 
@@ -459,14 +459,14 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 						// DirectoryInfo.Delete() without recursion fails on a non-empty folder,
 						// and the swallowed error means the folder is only removed when it is
 						// empty.
-						if (!sourceIsDestination && placed.Contains(destinationMediaFile2.FullName))
-							destinationMediaFile2.Delete();
+						if (!sourceIsDestination && placed.Contains(finalMediaFile.FullName))
+							finalMediaFile.Delete();
 
-						if (placed.Contains(destinationCoverArtFile2.FullName))
-							destinationCoverArtFile2.Delete();
+						if (placed.Contains(finalCoverArtFile.FullName))
+							finalCoverArtFile.Delete();
 
-						if (placed.Contains(destinationMetadataFile2.FullName))
-							destinationMetadataFile2.Delete();
+						if (placed.Contains(finalMetadataFile.FullName))
+							finalMetadataFile.Delete();
 
 						if (mediaFolder.ReallyExists())
 							mediaFolder.Delete();
@@ -494,12 +494,12 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 					// source was deleted or the server was told of it.
 					try
 					{
-						if (!sourceIsDestination && placed.Contains(destinationMediaFile2.FullName))
-							destinationMediaFile2.Delete();
-						if (placed.Contains(destinationCoverArtFile2.FullName))
-							destinationCoverArtFile2.Delete();
-						if (placed.Contains(destinationMetadataFile2.FullName))
-							destinationMetadataFile2.Delete();
+						if (!sourceIsDestination && placed.Contains(finalMediaFile.FullName))
+							finalMediaFile.Delete();
+						if (placed.Contains(finalCoverArtFile.FullName))
+							finalCoverArtFile.Delete();
+						if (placed.Contains(finalMetadataFile.FullName))
+							finalMetadataFile.Delete();
 
 						// Remove the folder if it should be empty
 						if (mediaFolder.ReallyExists())
@@ -538,7 +538,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.ImportEx
 			else
 			{
 				// Passed through unscaled, so subscribers receive hundredths of a percent.
-				NotifyOnProgress((double)e.ProgressPercentage);
+				NotifyOnProgress(e.ProgressPercentage);
 			}
 		}
 
