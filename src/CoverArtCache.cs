@@ -10,7 +10,7 @@ using System.Text;
 using EltaTo.Storage;
 using Alvotor.Logging;
 using Alvotor.Utilities.Extensions;
-using Alvotor.Utilities                                                             ;
+using Alvotor.Utilities;
 
 namespace EltaTo.AMS.ClientTools
 {
@@ -118,7 +118,7 @@ namespace EltaTo.AMS.ClientTools
 
         protected void Log(string message, LogLevel level = LogLevel.V)
         {
-            if ((int)level < (int)_logFilter) { return; }
+            if (level < _logFilter) { return; }
             Logger.GetInstance().Log(new LogMessage(_logSource, message, level));
         }
 
@@ -316,7 +316,7 @@ namespace EltaTo.AMS.ClientTools
 
                 // If parameter cannot be cast to RequestParameters return false.
                 RequestParameters rp = obj as RequestParameters;
-                if ((Object)rp == null) { return false; }
+                if (rp == null) { return false; }
 
                 // Return true if the fields match:
                 if ((rp.MD5 == MD5) && (rp.MediaKind == MediaKind) && (rp.Height == Height) && (rp.Width == Width)) { return true; }

@@ -601,10 +601,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Storage
 
             // A failure keeps its own error, a cancel comes without one, and an empty answer
             // carries the job's "Unable to process request".
-            Exception error = e.Error;
             // OnComplete is raised before the data event, so its handlers run before the report or
             // location is delivered.
-            NotifyOnComplete(e.Cancelled, error);
+            NotifyOnComplete(e.Cancelled, e.Error);
 
             // Each data event fires only for its own operation and only with a non-null payload.
             if ((result != null) && (result.Operation == Operation.GetReport) && (result.Report != null))

@@ -396,11 +396,11 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
                 private set { _starRating = value; }
             }
 
-            private DateTime? lastPlayedOn;
+            private DateTime? _lastPlayedOn;
             public DateTime? LastPlayedOn
             {
-                get { return lastPlayedOn; }
-                private set { lastPlayedOn = value; }
+                get { return _lastPlayedOn; }
+                private set { _lastPlayedOn = value; }
             }
 
             private string _studio;
@@ -921,7 +921,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
             {
                 StringBuilder sbUrl = new StringBuilder();
                 sbUrl.Append("http://");
-                sbUrl.Append(ServerAddress.IPAddress.ToString());
+                sbUrl.Append(ServerAddress.IPAddress);
                 sbUrl.Append(":");
                 int port = ServerAddress.Port + 1;
                 sbUrl.Append(port.ToString());
@@ -1043,7 +1043,7 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
                                         programParameters.VideoAspectRatio == null ? AspectRatio.Major : (AspectRatio)programParameters.VideoAspectRatio,
                                         programParameters.AudienceRating == null ? 0 : (AudienceRating)programParameters.AudienceRating,
                                         programParameters.AudienceRatingUser == null ? 0 : (AudienceRating)programParameters.AudienceRatingUser,
-                                        programParameters.ReleaseDate == null ? new ReleaseDate(2000, 0, 0) : (ReleaseDate)programParameters.ReleaseDate,
+                                        programParameters.ReleaseDate == null ? new ReleaseDate(2000, 0, 0) : programParameters.ReleaseDate,
                                         programParameters.RunningTime == null ? 1 : (int)programParameters.RunningTime,
                                         programParameters.ThreeD == null ? false : (bool)programParameters.ThreeD,
                                         programParameters.Season == null ? 0 : (double)programParameters.Season,
@@ -1058,9 +1058,9 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Editor
                                         programParameters.ZoomMode == null ? 0 : (ZoomMode)programParameters.ZoomMode,
                                         programParameters.ZoomLevel == null ? 100 : (int)programParameters.ZoomLevel,
                                         programParameters.Bookmarks,
-                                        programParameters.Categories == null ? new CategoryInSomething[0] : (CategoryInSomething[])programParameters.Categories,
-                                        programParameters.Genres == null ? new GenreInSomething[0] : (GenreInSomething[])programParameters.Genres,
-                                        programParameters.Participants == null ? new ParticipantInSomething[0] : (ParticipantInSomething[])programParameters.Participants,
+                                        programParameters.Categories == null ? new CategoryInSomething[0] : programParameters.Categories,
+                                        programParameters.Genres == null ? new GenreInSomething[0] : programParameters.Genres,
+                                        programParameters.Participants == null ? new ParticipantInSomething[0] : programParameters.Participants,
                                         programParameters.SeriesGuid == null ? Guid.Empty : (Guid)programParameters.SeriesGuid);
                                     break;
                                 }

@@ -294,7 +294,6 @@ namespace EltaTo.AMS.ClientTools.Agent.Video.Import
             {
                 return;
             }
-            string key = artMD5.ToLower();
             // Opens the file read-only and disposes it once its bytes have been copied.
             using (FileStream fs = new FileStream(file.FullName, FileMode.Open, FileAccess.Read))
             {
